@@ -18,7 +18,7 @@ public class AwardSecretScript : MonoBehaviour {
 	
 	}
 	public void OnTriggerEnter (Collider collider) {
-		if(collider.tag == "Player" && GameManagerScript.getSecretUnlocked(secretID) == false) {
+		if(collider.tag == "Player" && object.Equals(GameManagerScript.getSecretUnlocked(secretID), false)) {
 			this.audio.Play();
 			this.transform.collider.enabled = false;
 			GameManagerScript.updateSecretsUnlocked(secretID);

@@ -82,8 +82,8 @@ public class MainMenuScript : MonoBehaviour
     public virtual void Start()
     {
         Screen.showCursor = false;
-        GameManagerScript.isJoystick = ((Array)Input.GetJoystickNames()).Length > 0;
-        transform.camera.backgroundColor = menuColors[(int)Mathf.Floor(UnityEngine.Random.Range(0, ((Array)menuColors).Length))];
+        GameManagerScript.isJoystick = ((System.Array)Input.GetJoystickNames()).Length > 0;
+        transform.camera.backgroundColor = menuColors[(int)Mathf.Floor(UnityEngine.Random.Range(0, ((System.Array)menuColors).Length))];
         menusHashtable = new Hashtable();
         menusHashtable.Add("world", GameObject.Find("WorldMenu").GetComponent<MenuScript>());
         menusHashtable.Add("city", GameObject.Find("World1").GetComponent<MenuScript>());

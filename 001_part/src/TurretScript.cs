@@ -51,7 +51,7 @@ public class TurretScript : MonoBehaviour {
 			if (Time.time - lastShot > interval){
 				lastShot = Time.time;
 				
-				Rigidbody shot = null;
+				Rigidbody shot = LevelManagerScript.spawnBullet(gun.position, gun.rotation).rigidbody;
 				shot.velocity = gun.TransformDirection(Vector3.forward * 30);
 			}
 		}
