@@ -55,6 +55,8 @@ public class CameraRig : MonoBehaviour {
 				Application.LoadLevel(Application.loadedLevelName); //reload the current level
 		}
 	}
+	// A reloaded scene (r) numbers its rigs from 0 again, so one of them is the owner.
+	void OnDestroy () { count--; }
 	public void LateUpdate () {
 		// The switch is made in LateUpdate, after every rig's Update this frame, so no rig sees
 		// two owners in one frame.
