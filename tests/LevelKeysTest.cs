@@ -27,15 +27,11 @@ public class LevelKeysTest : LevelPlay
 	[Fact]
 	public void CityForwardOpensPastCityUnlocksAtAndShiftForwardGoesBack()
 	{
-		var save = new MemoryStream();
-		var w = new BinaryWriter(save);
-		w.Write("$LPSAVEV1");
+		var save = new System.Collections.Generic.List<object> { "$LPSAVEV1" };
 		foreach (string level in new[] { "jumping", "shooting", "twotier", "corridors", "strafeshooting", "roomclear", "twovertical" })
-		{
-			w.Write(level); w.Write(999u); w.Write((byte)1);
-		}
-		w.Write("$SECRETS"); w.Write("$END");
-		SteamRemoteStorage.FileWrite("savefile.dat", save.ToArray(), (int)save.Length);
+			save.AddRange(new object[] { level, 999u, (byte)1 });
+		save.AddRange(new object[] { "$SECRETS", "$END" });
+		StartTest.PutSave(save.ToArray());
 		Enter("straightshooting");
 		EngineHost.Tap("Forward");
 		Assert.Equal("straightshooting", Application.loadedLevelName);

@@ -51,11 +51,10 @@ namespace UnityEngine
         public float pitch = 1f, volume = 1f, panLevel = 1f;
         public bool mute;
         public bool isPlaying { get; private set; }
-        public AudioClip lastPlayed;
 
-        public void Play() { isPlaying = true; lastPlayed = clip; }
+        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Light : Component
