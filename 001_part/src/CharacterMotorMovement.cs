@@ -10,7 +10,7 @@ using UnityEngine;
 public class CharacterMotorMovement
 {
 	public float maxForwardSpeed = 10;
-	public AnimationCurve slopeSpeedMultiplier = new AnimationCurve(-90, 1, 0, 1, 90, 0);
+	public AnimationCurve slopeSpeedMultiplier = new AnimationCurve(new Keyframe(-90, 1), new Keyframe(0, 1), new Keyframe(90, 0));
 	public float maxGroundAcceleration = 30;
 	public float maxAirAcceleration = 20;
 	public float gravity = 10;

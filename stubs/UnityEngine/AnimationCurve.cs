@@ -1,24 +1,26 @@
-// Stand-in for the Unity engine (not Unity): a curve through (time, value) keys, linear between them; no keys evaluates to 1.
+// Stand-in for the Unity engine (not Unity): a curve through its keys, linear between them, flat beyond the ends.
 namespace UnityEngine
 {
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
     public class AnimationCurve
     {
-        readonly float[] keys;
+        readonly Keyframe[] keys;
 
-        public AnimationCurve(params float[] timeValuePairs) { keys = timeValuePairs; }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public float Evaluate(float time)
         {
-            int n = keys.Length / 2;
-            if (n == 0) return 1;
-            if (time <= keys[0]) return keys[1];
-            for (int i = 1; i < n; i++)
-                if (time <= keys[2 * i])
-                {
-                    float t0 = keys[2 * i - 2], t1 = keys[2 * i];
-                    return Mathf.Lerp(keys[2 * i - 1], keys[2 * i + 1], t1 > t0 ? (time - t0) / (t1 - t0) : 1);
-                }
-            return keys[2 * n - 1];
+            if (keys.Length == 0) return 0;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+                if (time <= keys[i].time)
+                    return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+            return keys[keys.Length - 1].value;
         }
     }
 }
