@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,5 +33,18 @@ public class FrontendTest : LevelTest
 		Assert.True(frontend.isDone());
 		EngineHost.Step();
 		Assert.True(frontend.readyControls.transform.localScale.x > 0);
+	}
+
+	[Fact]
+	public void OnlyAWinFasterThanTheWorldRecordIsFlagged()
+	{
+		File.WriteAllText(Path.Combine(Steamworks.SteamStandIn.Folder, "records.txt"), "jumping,420,");
+		var server = ScoresServer.Server.Start(StartTest.port, Path.Combine(Steamworks.SteamStandIn.Folder, "records.txt"));
+		try { Enter("jumping"); StartTest.Await("World records downloaded - 1"); }
+		finally { server.Stop(); }
+		frontend.showFinishFrontend("jumping", 7, 420);
+		Assert.False(frontend.wrTextMesh.gameObject.activeSelf);
+		frontend.showFinishFrontend("jumping", 7, 419);
+		Assert.True(frontend.wrTextMesh.gameObject.activeSelf);
 	}
 }

@@ -10,7 +10,7 @@ using Xunit;
 
 public class StartTest : GameTest
 {
-	static readonly int port = FreePort();
+	internal static readonly int port = FreePort();
 
 	// WWW's one HttpClient reads http_proxy once per process, at its first request: set it before any test runs.
 	[ModuleInitializer]
@@ -38,7 +38,7 @@ public class StartTest : GameTest
 
 	static bool Logged(string start) { return EngineHost.Log.Exists(l => l.StartsWith(start)); }
 
-	static void Await(string start)
+	internal static void Await(string start)
 	{
 		for (int i = 0; i < 500 && !Logged(start); i++) { Thread.Sleep(10); EngineHost.Step(); }
 		Assert.True(Logged(start), start);
