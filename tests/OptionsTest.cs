@@ -56,6 +56,21 @@ public class OptionsTest : MenuSceneTest
 	}
 
 	[Fact]
+	public void AResolutionIsChosenThenSetAndWindowedToggles()
+	{
+		OpenOptions(0);
+		EngineHost.Tap("Right"); EngineHost.Tap("Right");
+		Assert.Equal("resolution\n1920x1080*", options.resolutionText.text);
+		EngineHost.Tap("Trigger");
+		Assert.Equal(1920, Screen.width);
+		Assert.Equal("resolution\n1920x1080", options.resolutionText.text);
+		EngineHost.Tap("Down"); EngineHost.Tap("Right");
+		Assert.True(Screen.fullScreen);
+		Assert.Equal("go\nwindowed", options.windowedText.text);
+		Screen.SetResolution(1280, 720, false);
+	}
+
+	[Fact]
 	public void AaAndVsyncCycleAndAreStored()
 	{
 		OpenOptions(2);
