@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
 	{
 		typeof(GameManagerScript).GetField("created", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameManagerScript.gameInitialized = false;
+		GameManagerScript.developermode = false;
 		GameManagerScript.toWorldMenu = true;
 		LevelManagerScript.gameState = GameState.gsReady;
 		LevelManagerScript.killedThisFrame = false;

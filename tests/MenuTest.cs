@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The main menu scene, built by the scene loader on every "mainmenu" load after progress is saved.
-public abstract class MenuSceneTest : GameTest, IDisposable
+public abstract class MenuSceneTest : GameTest
 {
 	protected MainMenuScript menu;
 	protected MenuScript[] strips = new MenuScript[6];
@@ -13,11 +13,8 @@ public abstract class MenuSceneTest : GameTest, IDisposable
 
 	protected MenuSceneTest()
 	{
-		GameManagerScript.developermode = false;
 		EngineHost.SceneLoader = Build;
 	}
-
-	void IDisposable.Dispose() { GameManagerScript.developermode = false; Dispose(); }
 
 	protected virtual void Build(string scene)
 	{
