@@ -8,7 +8,7 @@ public class DevicesTest : LevelTest
 	protected override void BuildLevel()
 	{
 		base.BuildLevel();
-		manager.fallHeight = -1e5f;   // the stand-in has no ground: keep the fall from ending runs
+		manager.fallHeight = -1e5f;   // no floor under the player: keep the fall from ending runs
 		acid = Dev("Acid", "acid");
 		acid.transform.localScale = new Vector3(2, 2, 2);
 		Add<RedAcidScript>(acid);
@@ -28,7 +28,7 @@ public class DevicesTest : LevelTest
 		Child("target", bomber, new Vector3(0, 0, 10));
 		var bm = Add<BombermanScript>(bomber);
 		bm.launchSpeed = 5;
-		moving = new GameObject("MovingAcid");
+		moving = Child("MovingAcid", null, new Vector3(3, 0, 0));
 		Add<CharacterController>(moving);
 		var ma = Add<MovingRedAcidScript>(moving);
 		ma.onTrigger = true;
@@ -49,7 +49,7 @@ public class DevicesTest : LevelTest
 
 	static GameObject Dev(string name, string tag = null, GameObject parent = null)
 	{
-		var g = Child(name, parent);
+		var g = Child(name, parent, new Vector3(3, 0, 0));   // beside the player, not under it
 		if (tag != null) g.tag = tag;
 		Add<Collider>(g); Add<AudioSource>(g); Add<Renderer>(g); Add<ParticleEmitter>(g);
 		return g;

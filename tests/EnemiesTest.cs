@@ -84,7 +84,7 @@ public class EnemiesTest : LevelTest
 		Assert.Equal(6, LevelManagerScript.numEnemies);
 		EngineHost.Tap("Trigger");
 		Shoot(foes[0]); Shoot(foes[1]); Shoot(foes[2]); Shoot(foes[5]);
-		((ForestDudeScript)foes[3]).step(Head);
+		EngineHost.ControllerHit(player, foes[3].gameObject, foes[3].transform.position, Vector3.up, -Vector3.up);
 		EngineHost.Trigger(foes[4].gameObject, player);
 		Vector3 at = player.transform.position;
 		Assert.Equal(6, LevelManagerScript.enemiesDefeated);
@@ -97,6 +97,23 @@ public class EnemiesTest : LevelTest
 		Assert.False(foes[3].collider.isTrigger);
 		Assert.Equal(new Vector3(8, 0, 0), foes[4].transform.position);
 		Assert.Equal(0, LevelManagerScript.enemiesDefeated);
+	}
+
+	[Fact]
+	public void AForestDudeUnderThePlayerIsSteppedOnAndTheLevelIsWon()
+	{
+		ForestDudeScript forest = null;
+		scene = () => { forest = Foe<ForestDudeScript>(0, 0); forest.hurtSounds = new AudioClip[1]; };
+		Enter("jumping");
+		Assert.Equal(1.01f, player.transform.position.y, 3);   // standing on it
+		EngineHost.Tap("Trigger");
+		Shoot(turret.GetComponent<DudeTurretScript>());
+		EngineHost.Step();
+		Assert.Equal(2, LevelManagerScript.enemiesDefeated);
+		Assert.True(forest.collider.isTrigger);
+		EngineHost.Trigger(player, end);
+		Assert.Equal(GameState.gsFinished, LevelManagerScript.gameState);
+		Assert.Equal(1, GameManagerScript.getDataForLevel("jumping") & 1);
 	}
 
 	[Fact]

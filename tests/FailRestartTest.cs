@@ -32,7 +32,7 @@ public class FailRestartTest : LevelPlay
 		var acidation = new GameObject("AcidationIndicator");
 		for (int i = 0; i < 9; i++) Child(i.ToString(), acidation);
 		Add<AcidationIndicatorScript>(acidation);
-		var ff = Thing("FF", Vector3.zero); Add<FFScript>(ff);
+		var ff = Thing("FF", Vector3.right * 3); Add<FFScript>(ff);
 		ff.SetActive(true);
 		EngineHost.Step();
 

@@ -331,7 +331,7 @@ public class CharacterMotor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs inside controller.Move: blue floor registers a step, acid restarts the level when it
+	/// Runs inside controller.Move: blue floor and a forest dude register a step, acid restarts the level when it
 	/// swallows the player, bullets and spikes restart it, and the skirty tag only suggests a
 	/// restart.
 	/// </summary>
@@ -346,6 +346,11 @@ public class CharacterMotor : MonoBehaviour
 		{
 			BlueFloorScript blueFloorScript = (BlueFloorScript)hit.collider.transform.GetComponent("BlueFloorScript");
 			blueFloorScript.step(hit.point);
+		}
+		else if (hit.collider.transform.GetComponent("ForestDudeScript") != null)
+		{
+			ForestDudeScript forestDudeScript = (ForestDudeScript)hit.collider.transform.GetComponent("ForestDudeScript");
+			forestDudeScript.step(hit.point);
 		}
 		else if (!(hit.collider.tag != "acid"))
 		{

@@ -20,10 +20,36 @@ namespace UnityEngine
         public float stepOffset = 0.3f;
         public float slopeLimit = 45f;
 
+        // Moving down stops on the top of the highest collider box (position, world scale) that the foot passed through.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
-            return CollisionFlags.None;
+            Vector3 p = transform.position + motion;
+            float half = transform.lossyScale.y / 2, foot = transform.position.y - half, top = float.NegativeInfinity;
+            Collider floor = null;
+            if (motion.y < 0)
+                foreach (GameObject g in GameObject.scene.ToArray())
+                {
+                    Vector3 c = g.transform.position, s = g.transform.lossyScale;
+                    float boxTop = c.y + Mathf.Abs(s.y) / 2;
+                    if (g.activeInHierarchy && !Mine(g.transform) && boxTop > top && boxTop <= foot + 0.001f && boxTop >= foot + motion.y
+                        && Mathf.Abs(p.x - c.x) <= Mathf.Abs(s.x) / 2 && Mathf.Abs(p.z - c.z) <= Mathf.Abs(s.z) / 2)
+                        foreach (Component k in g.components)
+                            if (k is Collider col && col.enabled && !col.isTrigger) { top = boxTop; floor = col; }
+                }
+            if (floor == null)
+            {
+                transform.position = p;
+                return CollisionFlags.None;
+            }
+            transform.position = new Vector3(p.x, top + half, p.z);
+            EngineHost.ControllerHit(gameObject, floor.gameObject, new Vector3(p.x, top, p.z), Vector3.up, motion.normalized);
+            return CollisionFlags.Below;
+        }
+
+        bool Mine(Transform t)
+        {
+            for (; t != null; t = t.parent) if (t == transform) return true;
+            return false;
         }
     }
 
