@@ -143,7 +143,7 @@ public class LookTest : LevelTest
 		Assert.True(audio.isPlaying);
 		GameManagerScript.gameMusic.panVolume(0, 1);
 		EngineHost.Run(25);
-		Assert.InRange(audio.volume, 0.01f, 0.6f);
+		Assert.InRange(audio.volume, 0.32f, 0.33f);   // halfway from the full level, 0.65 * 0.5
 		EngineHost.Run(30);
 		Assert.Equal(0, audio.volume);
 		GameManagerScript.gameMusic.attemptChangeTrack("menu");

@@ -24,6 +24,18 @@ public class SecretsTest : LevelPlay
 	}
 
 	[Fact]
+	public void AWorldsProgressIsItsStarsOutOfThreeALevel()
+	{
+		StartTest.PutSave("$LPSAVEV1", "jumping", 100u, (byte)7, "shooting", 100u, (byte)7);
+		StartGame();
+		GameManagerScript.currentWorld = "city";
+		Application.LoadLevel("thewaydown");
+		GameManagerScript.gotoNextLevel();
+		EngineHost.Step();
+		Assert.Contains("Achievement 'ACH_CITY' progress callback, (6,60)", EngineHost.Log);
+	}
+
+	[Fact]
 	public void RitualNeedsThirtySecondsInsideFacingItsWayAndASecretIsAwardedOnce()
 	{
 		Enter("jumping");

@@ -184,7 +184,7 @@ public class GameManagerScript : MonoBehaviour
 				GameManagerScript.toWorldMenu = true;
 				// Progress is reported as stars earned out of Length * 3. For city that is out of
 				// 60.
-				UnityRuntimeServices.Invoke (steamManager, "IndicateAchievementProgress", new object[]{"ACH_" + currentWorld.ToUpper (), (int)GameManagerScript.worldStarCountHashtable[currentWorld] * 3, ((string[])GameManagerScript.worldLevelHashtable[currentWorld]).Length * 3}, typeof(MonoBehaviour));
+				UnityRuntimeServices.Invoke (steamManager, "IndicateAchievementProgress", new object[]{"ACH_" + currentWorld.ToUpper (), (int)GameManagerScript.worldStarCountHashtable[currentWorld], ((string[])GameManagerScript.worldLevelHashtable[currentWorld]).Length * 3}, typeof(MonoBehaviour));
 				currentWorld = getNextWorldForWorld (currentWorld);
 				Application.LoadLevel ("mainmenu");
 			}
@@ -385,7 +385,7 @@ public class GameManagerScript : MonoBehaviour
 				if ( !RuntimeServices.EqualityOperator (GameManagerScript.worldCompletionHashtable[currentWorld], currentWorldCompletion ) ) {
 					celebrateWorld = currentWorld;
 					Debug.Log ("Star Earned : "+ celebrateWorld);
-					UnityRuntimeServices.Invoke (steamManager, "IndicateAchievementProgress", new object[]{"ACH_" + celebrateWorld.ToUpper (), (int)GameManagerScript.worldStarCountHashtable[celebrateWorld] * 3, ((string[])GameManagerScript.worldLevelHashtable[celebrateWorld]).Length * 3}, typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke (steamManager, "IndicateAchievementProgress", new object[]{"ACH_" + celebrateWorld.ToUpper (), (int)GameManagerScript.worldStarCountHashtable[celebrateWorld], ((string[])GameManagerScript.worldLevelHashtable[celebrateWorld]).Length * 3}, typeof(MonoBehaviour));
 				}
 				// This fires only on the pass where progress crosses the threshold. Before this
 				// pass the stored count was below it, and now it is at or above it. Later passes

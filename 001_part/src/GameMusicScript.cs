@@ -43,13 +43,13 @@ public class GameMusicScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Fades from the current output volume to level (clamped 0..1) over t seconds; t &lt;= 0 sets
+	/// Fades from the current level to level (clamped 0..1) over t seconds; t &lt;= 0 sets
 	/// the target on the next frame.
 	/// </summary>
 	public virtual void panVolume(float level, float t)
 	{
 		level = Mathf.Clamp01(level);
-		volumeLevelFrom = audio.volume;
+		volumeLevelFrom = audio.volume / volume;
 		volumeLevelTo = level;
 		panLength = t;
 		// Guards the timer / panLength division in Update; with t <= 0 the timer never runs
