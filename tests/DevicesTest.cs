@@ -150,7 +150,7 @@ public class DevicesTest : LevelTest
 		Assert.Equal(0, Drop0(drops));
 		Assert.False(Shown(ff));
 		EngineHost.Run(150);
-		Assert.True(spikes.transform.position.y <= 4);   // sunk out of sight again
+		Assert.Equal(4.5f, spikes.transform.position.y, 1);   // sank half a unit in its second, then stopped
 		Assert.Equal(0, manager.whitenessScript.renderer.material.color.a);
 
 		turret.GetComponent<DudeTurretScript>().friendly = true;

@@ -75,10 +75,8 @@ public class EnemiesTest : LevelTest
 		scene = () => {
 			var forest = Foe<ForestDudeScript>(-5, -5);
 			forest.hurtSounds = new AudioClip[1];
-			var bush = Foe<GreenBushScript>(8, 0);
-			bush.collider.isTrigger = true;
 			foes = new Component[] { Foe<DudeGuyScript>(5, 5), Foe<StareDudeScript>(-5, 5, "laser"), Foe<TimeoutDudeScript>(5, -5),
-				forest, bush, turret.GetComponent<DudeTurretScript>() };
+				forest, Foe<GreenBushScript>(8, 0), turret.GetComponent<DudeTurretScript>() };
 		};
 		Enter("jumping");
 		Assert.Equal(6, LevelManagerScript.numEnemies);
@@ -94,7 +92,7 @@ public class EnemiesTest : LevelTest
 		EngineHost.Tap("Restart");
 		foreach (Component f in foes) Assert.Equal(Vector3.one, f.transform.localScale);
 		Assert.All(foes, f => Assert.True(f.collider.enabled));
-		Assert.False(foes[3].collider.isTrigger);
+		Assert.All(new[] { foes[3], foes[4] }, f => Assert.False(f.collider.isTrigger));
 		Assert.Equal(new Vector3(8, 0, 0), foes[4].transform.position);
 		Assert.Equal(0, LevelManagerScript.enemiesDefeated);
 	}
@@ -187,6 +185,7 @@ public class EnemiesTest : LevelTest
 		scene = () => {
 			turret.SetActive(false);
 			stare = Foe<StareDudeScript>(40, 0, "laser");
+			stare.attachedFloor = new GameObject("Floor").transform;
 			stare.timeout = 1;
 			one = Foe<OneShotScript>(-40, 0);
 			armed = Foe<OneShotScript>(-40, 20);
@@ -195,13 +194,14 @@ public class EnemiesTest : LevelTest
 		};
 		Enter("jumping");
 		EngineHost.Tap("Trigger");
+		stare.attachedFloor.position = new Vector3(0, 0, 10);   // the floor carries the dude
 		EngineHost.Run(30);
 		Assert.Single(Shots(true));
 		Assert.True(stare.transform.Find("laser").localScale.z > 0);
 		armed.trigger();
 		EngineHost.Run(30);
 		Assert.Equal(3, Shots(true).Length);
-		Assert.Single(Shots(true), b => b.speed == 40);
+		Assert.True(Assert.Single(Shots(true), b => b.speed == 40).transform.position.z > 5);   // fired from the carried eye
 		player.transform.position += new Vector3(5, 0, 0);
 		EngineHost.Step();
 		Assert.All(Shots(true), b => Assert.True(Aimed(b, Head)));

@@ -146,6 +146,9 @@ public class LookTest : LevelTest
 		Assert.InRange(audio.volume, 0.32f, 0.33f);   // halfway from the full level, 0.65 * 0.5
 		EngineHost.Run(30);
 		Assert.Equal(0, audio.volume);
+		GameManagerScript.gameMusic.panVolume(1, 0);   // no fade time: the level is set on the next frame
+		EngineHost.Step();
+		Assert.Equal(0.65f, audio.volume);
 		GameManagerScript.gameMusic.attemptChangeTrack("menu");
 		Assert.Equal("music0", audio.clip.name);
 		GameManagerScript.gameMusic.toggleMute();

@@ -46,6 +46,8 @@ public class OptionsTest : MenuSceneTest
 		EngineHost.Tap("Down"); EngineHost.Tap("Trigger");
 		Assert.True(menu.CreditsChip.gameObject.activeSelf);
 		Assert.Equal("Scroll", ui.text2.text);
+		EngineHost.Press("Down"); EngineHost.Run(10); EngineHost.Release("Down"); EngineHost.Step();
+		Assert.Equal(0.45f, menu.CreditsChip.position.y - menu.transform.position.y, 3);   // 0.1 + one 0.1 step from 0.25
 		EngineHost.Tap("Back");
 		Assert.False(menu.CreditsChip.gameObject.activeSelf);
 		Assert.True(options.gameObject.activeSelf);

@@ -89,6 +89,7 @@ public class SaveRulesTest : GameTest
 		GameManagerScript.loadLevel("jumpad");
 		GameManagerScript.gotoPrevLevel();
 		Assert.Equal("jumpad", Application.loadedLevelName);
+		Assert.True(GameManagerScript.isValidWorldName("village") && !GameManagerScript.isValidWorldName("menu"));
 	}
 
 	[Fact]

@@ -19,7 +19,8 @@ public class AwardSecretScript : MonoBehaviour {
 	}
 	public void OnTriggerEnter (Collider collider) {
 		if(collider.tag == "Player" && object.Equals(GameManagerScript.getSecretUnlocked(secretID), false)) {
-			this.audio.Play();
+			if(!GameManagerScript.classAudio.mute )
+				this.audio.Play();
 			this.transform.collider.enabled = false;
 			GameManagerScript.updateSecretsUnlocked(secretID);
 			LevelManagerScript.secretUnlockAnimation();

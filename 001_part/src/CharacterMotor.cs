@@ -540,9 +540,9 @@ public class CharacterMotor : MonoBehaviour
 	/// </summary>
 	public virtual void FixToGround()
 	{
-		grounded = true;
 		jumping.jumping = false;
 		SetVelocity(new Vector3((float)0, (float)0, (float)0));
+		grounded = true;
 		controller.Move((float)(-10) * Vector3.up);
 		tr.position = tr.position + Vector3.up * 0.01f;
 	}

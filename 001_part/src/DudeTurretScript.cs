@@ -158,7 +158,7 @@ public class DudeTurretScript : MonoBehaviour
         if (state == 1)
         {
             state = 0;
-            transform.collider.enabled = true;
+            transform.collider.enabled = false;
             if (attachedDrone != null)
             {attachedDrone.destroy();}
 

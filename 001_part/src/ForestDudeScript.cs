@@ -105,7 +105,8 @@ public class ForestDudeScript : MonoBehaviour
         swallowDirDiff = Vector3.Cross(deathForward, swallowDirDiff);
         swallowDir = (Vector3.Normalize(Vector3.Cross(swallowDirDiff, deathForward))) * 5;
         audio.clip = hurtSounds[(int) Mathf.Floor(UnityEngine.Random.Range(0, hurtSounds.Length))];
-        audio.Play();
+        if (!GameManagerScript.classAudio.mute)
+            audio.Play();
         LevelManagerScript.defeatAt(((Vector3) (transform.position + Vector3.up)));
     }
 

@@ -44,9 +44,7 @@ public class FreezingScript : MonoBehaviour
         timer = -1;
         for (int i = 0; i < count; i++)
         {
-            // Sets world position from stored local positions, which match only when the parent
-            // has no transform.
-            icicles[i].position = positions[i];
+            icicles[i].localPosition = positions[i];
             icicles[i].localScale = Vector3.zero;
         }
     }

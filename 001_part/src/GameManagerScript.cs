@@ -518,7 +518,6 @@ public class GameManagerScript : MonoBehaviour
 			valid = true;
 			break;
 		}
-		valid = false;
 		return valid;
 	}
 	

@@ -52,10 +52,10 @@ public class GameMusicScript : MonoBehaviour
 		volumeLevelFrom = audio.volume / volume;
 		volumeLevelTo = level;
 		panLength = t;
-		// Guards the timer / panLength division in Update; with t <= 0 the timer never runs
-		// anyway.
+		// Guards the timer / panLength division in Update; with t <= 0 the smallest positive timer
+		// sets the target on the next frame.
 		if (panLength <= 0) panLength = 1;
-		timer = t;
+		timer = Mathf.Max(t, float.Epsilon);
 	}
 	
 	public virtual void setVolume(float level)

@@ -22,6 +22,7 @@ public class GreenBushScript : MonoBehaviour
 		state = 1;
 		transform.position = position;
 		transform.localScale = scale;
+		transform.collider.isTrigger = false;
 		animTime = 0;
 	}
 
@@ -61,7 +62,8 @@ public class GreenBushScript : MonoBehaviour
 		// scale 2.
 		audio.pitch = 3 - Mathf.Clamp((transform.localScale.x + transform.localScale.y + transform.localScale.z) / 3, 1, 2);
 		audio.clip = hurt;
-		audio.Play();
+		if (!GameManagerScript.classAudio.mute)
+			audio.Play();
 		return true;
 	}
 	
@@ -78,7 +80,8 @@ public class GreenBushScript : MonoBehaviour
 				audio.clip = crumple1;
 			else
 				audio.clip = crumple2;
-			audio.Play();
+			if (!GameManagerScript.classAudio.mute)
+				audio.Play();
 		}
 	}
 

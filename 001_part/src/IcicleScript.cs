@@ -24,7 +24,8 @@ public class IcicleScript : MonoBehaviour
 	{
 		// Pitch runs from 1.5 to 2.49.
 		audio.pitch = 1.5f + UnityEngine.Random.Range(0, 100) / 100f;
-		audio.Play();
+		if (!GameManagerScript.classAudio.mute)
+			audio.Play();
 		transform.collider.enabled = false;
 		transform.renderer.enabled = false;
 	}

@@ -87,7 +87,8 @@ public class LaserDudeScript : MonoBehaviour
 			Vector3 laserScale = laser.localScale;
 			laserScale.z = 0;
 			laser.localScale = laserScale;
-			audio.Play ();
+			if (!GameManagerScript.classAudio.mute)
+				audio.Play ();
 		}
 	}
 }

@@ -506,12 +506,12 @@ public class MainMenuScript : MonoBehaviour
         }
         if (CreditsChip.gameObject.activeSelf)
         {
-            if (Input.GetButton("Up") || joyClickUp)
+            if (Input.GetButtonUp("Up") || joyClickUp)
             {
                 // Credits scroll in 0.1 steps and stay inside 0 to 0.5.
                 creditsPos = Mathf.Clamp(creditsPos - 0.1f, 0, 0.5f);
             }
-            if (Input.GetButton("Down") || joyClickDown)
+            if (Input.GetButtonUp("Down") || joyClickDown)
             {
                 creditsPos = Mathf.Clamp(creditsPos + 0.1f, 0, 0.5f);
             }

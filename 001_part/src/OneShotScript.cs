@@ -59,8 +59,8 @@ public class OneShotScript : MonoBehaviour{
                     fired = true;
                     Bullet    bullet = null;
                     Vector3    firingDirection = transform.forward;
-                    // firingDirection already carries speedMultiplier, and velocity multiplies by
-                    // it again, so the start speed is 30 times its square.
+                    // firingDirection carries speedMultiplier, so the start speed matches the
+                    // bullet's speed.
                     firingDirection = firingDirection.normalized*30*speedMultiplier;
                     
                     bullet = LevelManagerScript.spawnBullet(transform.position, transform.rotation);
@@ -70,7 +70,7 @@ public class OneShotScript : MonoBehaviour{
                     bullet.transform.localScale = bullet.transform.localScale * bulletScale;
 
                     bullet.speed = 30*speedMultiplier;
-                    bullet.rigidbody.velocity = firingDirection*speedMultiplier;
+                    bullet.rigidbody.velocity = firingDirection;
                     
                     bullet.transform.LookAt(bullet.transform.position + firingDirection);
                 }

@@ -1,6 +1,6 @@
 /*
- * Spikes wait sunk one unit below their placed position until animate is called. Then they rise
- * half a unit per second, counted from that sunk position.
+ * Spikes wait sunk one unit below their placed position until animate is called. Then they pop up
+ * to it and sink half a unit per second for one second, where they stop.
  */
 using UnityEngine;
 
@@ -19,8 +19,8 @@ public class SpikiesScript : MonoBehaviour {
 
 	public void Start () {
 		localPosition = transform.localPosition;
-		// Stores the placed position first, then lowers the spikes, so the rise is measured from
-		// below it.
+		// Stores the placed position first, then lowers the spikes, so animate can pop them up to
+		// it.
 		transform.localPosition = localPosition - Vector3.up; //sink all the way down
 
 		reset ();
@@ -35,7 +35,7 @@ public class SpikiesScript : MonoBehaviour {
 	}
 
 	public void Update () {
-		if (timer > 0) {
+		if (timer > 0 && timer <= 1f) {
 			timer += Time.deltaTime;
 			// The offset uses localPosition minus 0.5 * timer upward, so the spikes stand at the
 			// placed position itself when the timer is 0 and sit below it after that.

@@ -45,7 +45,7 @@ public class StareDudeScript : MonoBehaviour {
 			
 		laser = transform.Find("laser");
 			
-		// Eye point is cached in Start and does not follow the attached floor.
+		// Eye point is set in Start and moves with the attached floor in Update.
 		nose = transform.position + transform.up * 1.5f;
 		
 		if (attachedFloor != null)
@@ -74,6 +74,7 @@ public class StareDudeScript : MonoBehaviour {
 		// Keeps a fixed offset from the moving floor it stands on.
 		if (attachedFloor != null){ // needs to be matched in children
 			transform.position = localPos + attachedFloor.position;
+			nose = transform.position + transform.up * 1.5f;
 		}
 		
 		RaycastHit hit = new RaycastHit();
@@ -109,7 +110,8 @@ public class StareDudeScript : MonoBehaviour {
 				b.rigidbody.velocity = transform.TransformDirection(Vector3.forward * 20);
 
 				audio.clip = launchSound;
-				audio.Play();
+				if (!GameManagerScript.classAudio.mute)
+					audio.Play();
 			}
 		}else{
 			// Losing sight drains the charge back down, never below zero.
@@ -151,7 +153,8 @@ public class StareDudeScript : MonoBehaviour {
 		if (collision.collider.tag == "bullet" && state == 1){
 			state = 0;
 			audio.clip = hurtSound;
-			audio.Play();
+			if (!GameManagerScript.classAudio.mute)
+				audio.Play();
 			LevelManagerScript.defeatAt(transform.position + Vector3.up);
 			transform.collider.enabled = false;
 			
