@@ -1,8 +1,10 @@
+extern alias part002;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Steamworks;
 using UnityEngine;
+using UnityScript.Lang;
 using Xunit;
 
 public class SaveRulesTest : GameTest
@@ -73,6 +75,24 @@ public class SaveRulesTest : GameTest
 		Assert.Equal(1, GameManagerScript.getWorldCompletionStatus("mountains"));
 		GameManagerScript.checkWorldCompletion();
 		Assert.Equal("", GameManagerScript.celebrateWorld);
+	}
+
+	[Fact]
+	public void ALevelsDataIsSavedBeforeItHasATimeInBothStores()
+	{
+		StartGame();
+		GameManagerScript.loadLevel("jumping");
+		GameManagerScript.updateDataForCurrentLevel(3);
+		GameManagerScript.CheckAndSaveUpdates();
+		Restart();
+		Assert.Equal(3, GameManagerScript.getDataForLevel("jumping"));
+		var io = Add<part002::FileIOScript>(new GameObject("FileIO"));
+		EngineHost.Step();
+		UnityRuntimeServices.Invoke(io, "SetLevelDataForLevel", new object[] { "jumping", 3 }, null);
+		UnityRuntimeServices.Invoke(io, "CheckAndSaveToFile", new object[0], null);
+		io = Add<part002::FileIOScript>(new GameObject("FileIO"));
+		EngineHost.Step();
+		Assert.Equal(3, UnityRuntimeServices.Invoke(io, "GetLevelDataForLevel", new object[] { "jumping" }, null));
 	}
 
 	[Fact]

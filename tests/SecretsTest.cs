@@ -28,6 +28,7 @@ public class SecretsTest : LevelPlay
 	{
 		StartTest.PutSave("$LPSAVEV1", "jumping", 100u, (byte)7, "shooting", 100u, (byte)7);
 		StartGame();
+		System.GC.Collect(); System.GC.WaitForPendingFinalizers();   // the manager holds its callbacks
 		GameManagerScript.currentWorld = "city";
 		Application.LoadLevel("thewaydown");
 		GameManagerScript.gotoNextLevel();

@@ -100,6 +100,7 @@ public class StartTest : GameTest
 	public void AScreenshotRequestStoresAPng()
 	{
 		StartGame();
+		GC.Collect(); GC.WaitForPendingFinalizers();   // callbacks that nothing holds would stop here
 		SteamStandIn.RequestScreenshot();
 		EngineHost.Run(2);
 		byte[] png = File.ReadAllBytes(Path.Combine(SteamStandIn.Folder, "screenshots", "screenshot_1.png"));

@@ -10,6 +10,7 @@ using UnityEngine;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Steamworks;
 
 public class FileIOScript : MonoBehaviour {
@@ -75,10 +76,11 @@ public class FileIOScript : MonoBehaviour {
 
 		bw.Write ("$LPSAVEV1");
 
-		foreach (var pair in levelsTimes) {
-			bw.Write(pair.Key);
-			bw.Write(pair.Value);
-			bw.Write ((byte) GetLevelDataForLevel (pair.Key));
+		// A level with data but no time yet is written with the no-entry time.
+		foreach (string key in levelsTimes.Keys.Union (levelsData.Keys)) {
+			bw.Write(key);
+			bw.Write(GetLevelTimeForLevel (key));
+			bw.Write ((byte) GetLevelDataForLevel (key));
 			
 		}
 		

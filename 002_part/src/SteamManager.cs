@@ -12,6 +12,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Steamworks;
 using System.Diagnostics;
 using System.IO;
@@ -57,6 +58,10 @@ internal class SteamManager : MonoBehaviour
 	private string saveFileName = "savefile.dat";
 	
 	Steamworks.SteamAPIWarningMessageHook_t SteamAPIWarningMessageHook;
+	// Held here so that the callbacks stay registered while the manager lives.
+	Callback<UserStatsReceived_t> userStatsReceived;
+	Callback<UserStatsStored_t> userStatsStored;
+	Callback<UserAchievementStored_t> achievementStored;
 	private bool initialized;
 
 	/// <summary>
@@ -178,8 +183,9 @@ internal class SteamManager : MonoBehaviour
 		{
 			sharedInstance = this;
 		}
-		// Cache the GameID for use in the Callbacks
-		if(steaming)
+		// Cache the GameID for use in the Callbacks. A later copy, which Awake destroys, registers
+		// none.
+		if(steaming && sharedInstance == this)
 		{
 
 			
@@ -197,9 +203,9 @@ internal class SteamManager : MonoBehaviour
 			UnityEngine.Debug.Log("OnEnable id = " + gameID);
 			// Each Callback object binds a handler to its Steam event; no handler fires until
 			// RunCallbacks runs.
-			new Callback<UserStatsReceived_t>(OnUserStatsReceived);
-			new Callback<UserStatsStored_t>(OnUserStatsStored);
-			new Callback<UserAchievementStored_t>(OnAchievementStored);
+			userStatsReceived = new Callback<UserStatsReceived_t>(OnUserStatsReceived);
+			userStatsStored = new Callback<UserStatsStored_t>(OnUserStatsStored);
+			achievementStored = new Callback<UserAchievementStored_t>(OnAchievementStored);
 		}
 	}
 	
@@ -490,13 +496,14 @@ internal class SteamManager : MonoBehaviour
 			using (BinaryWriter bw = new BinaryWriter (memStream)) {
 				
 				// Builds the save in memory in the layout LoadFromFile expects: header, then key,
-				// time and data-byte records, then $SECRETS, the secret names and $END.
+				// time and data-byte records, then $SECRETS, the secret names and $END. A level with
+				// data but no time yet is written with the no-entry time.
 				bw.Write ("$LPSAVEV1");
 				
-				foreach (var pair in levelsTimes) {
-					bw.Write(pair.Key);
-					bw.Write(pair.Value);
-					bw.Write ((byte) GetLevelDataForLevel (pair.Key));
+				foreach (string key in levelsTimes.Keys.Union (levelsData.Keys)) {
+					bw.Write(key);
+					bw.Write(GetLevelTimeForLevel (key));
+					bw.Write ((byte) GetLevelDataForLevel (key));
 					
 				}
 				
@@ -515,7 +522,7 @@ internal class SteamManager : MonoBehaviour
 				UnityEngine.Debug.Log("Saving bytes to Remote Storage : " + bytesToSave.Length);
 				bool success = SteamRemoteStorage.FileWrite(saveFileName, bytesToSave, bytesToSave.Length);
 				UnityEngine.Debug.Log("Save Success : " + success);
-				fileSaveRequired = false;
+				fileSaveRequired = !success;
 			}
 			else
 			{

@@ -12,10 +12,18 @@ public class SteamScreenshotter : MonoBehaviour
 {
 		ScreenshotHandle screenshotHandle;
 		bool m_Hooked = false;
+		// Held here so that the callbacks stay registered while enabled; OnDisable releases them.
+		Callback<ScreenshotReady_t> screenshotReady;
+		Callback<ScreenshotRequested_t> screenshotRequested;
 	
 		public void OnEnable () {
-				new Callback<ScreenshotReady_t>(OnScreenshotReady);
-				new Callback<ScreenshotRequested_t>(OnScreenshotRequested);
+				screenshotReady = new Callback<ScreenshotReady_t>(OnScreenshotReady);
+				screenshotRequested = new Callback<ScreenshotRequested_t>(OnScreenshotRequested);
+		}
+
+		public void OnDisable () {
+				screenshotReady.Dispose();
+				screenshotRequested.Dispose();
 		}
 	
 		IEnumerator WriteScreenshot()

@@ -41,9 +41,13 @@ namespace Steamworks
 
 	public delegate void SteamAPIWarningMessageHook_t(int nSeverity, StringBuilder pchDebugText);
 
+	// As with the binding, a Callback stops dispatching once disposed, or once collected while nothing holds it.
 	public class Callback<T>
 	{
 		public delegate void DispatchDelegate(T param);
-		public Callback(DispatchDelegate func) { SteamStandIn.Register(typeof(T), o => func((T)o)); }
+		readonly bool[] registered = { true };
+		public Callback(DispatchDelegate func) { bool[] live = registered; SteamStandIn.Register(typeof(T), o => { if (live[0]) func((T)o); }); }
+		~Callback() { Dispose(); }
+		public void Dispose() { registered[0] = false; }
 	}
 }
