@@ -99,10 +99,8 @@ public class CharacterMotor : MonoBehaviour
 
 	private void UpdateFunction()
 	{
-		bool flag = true;
-		CharacterMotor characterMotor = this;
 		// Returning before velocity is touched keeps a dead or paused player from moving at all.
-		if (LevelManagerScript.gameState != GameState.gsPlaying || LevelManagerScript.killedThisFrame == flag)
+		if (LevelManagerScript.gameState != GameState.gsPlaying || LevelManagerScript.killedThisFrame)
 		{
 			return;
 		}
@@ -117,22 +115,22 @@ public class CharacterMotor : MonoBehaviour
 				GameManagerScript.playUnfreezeSound();
 			}
 		}
-		Vector3 vector = this.movement.velocity;
-		vector = characterMotor.ApplyInputVelocityChange(vector);
-		vector = characterMotor.ApplyGravityAndJumping(vector);
-		Vector3 vector3 = this.tr.position;
-		Vector3 vector4 = vector * Time.deltaTime;
+		Vector3 velocity = this.movement.velocity;
+		velocity = ApplyInputVelocityChange(velocity);
+		velocity = ApplyGravityAndJumping(velocity);
+		Vector3 lastPosition = this.tr.position;
+		Vector3 currentMovementOffset = velocity * Time.deltaTime;
 		// Footsteps sound only while grounded and faster than 5 units per second, at most one
 		// every 0.25 seconds; the pitch is 1 plus a whole number from 0 to 99 over 100, so between
 		// 1.0 and 1.99.
-		if (this.grounded && !(vector.magnitude <= 5f))
+		if (this.grounded && velocity.magnitude > 5f)
 		{
 			this.footstepTimer += Time.deltaTime;
-			if (!(footstepTimer <= 0.25f))
+			if (footstepTimer > 0.25f)
 			{
 				this.footstepTimer = 0f;
 				this.audio.clip = this.footstepSounds[this.footstepType];
-				this.audio.pitch = 1f + (float)UnityEngine.Random.Range(0, 100) / 100f;
+				this.audio.pitch = 1f + UnityEngine.Random.Range(0, 100) / 100f;
 				if (!GameManagerScript.classAudio.mute)
 				{
 					this.audio.Play();
@@ -142,69 +140,69 @@ public class CharacterMotor : MonoBehaviour
 		// A grounded player is pushed down by stepOffset or by the horizontal step, whichever is
 		// larger, so walking down slopes keeps contact; e.g. a horizontal step of 0.5 with
 		// stepOffset 0.3 adds 0.5 downward.
-		float num = Mathf.Max(this.controller.stepOffset, new Vector3(vector4.x, 0f, vector4.z).magnitude);
+		float pushDownOffset = Mathf.Max(this.controller.stepOffset, new Vector3(currentMovementOffset.x, 0f, currentMovementOffset.z).magnitude);
 		if (this.grounded)
 		{
-			vector4 -= num * Vector3.up;
+			currentMovementOffset -= pushDownOffset * Vector3.up;
 		}
 		this.groundNormal = Vector3.zero;
-		this.movement.collisionFlags = this.controller.Move(vector4);
+		this.movement.collisionFlags = this.controller.Move(currentMovementOffset);
 		// Move can trigger hazard hits that kill or restart the player, so the state is checked
 		// again before its result is used.
-		if (LevelManagerScript.gameState != GameState.gsPlaying || LevelManagerScript.killedThisFrame == flag)
+		if (LevelManagerScript.gameState != GameState.gsPlaying || LevelManagerScript.killedThisFrame)
 		{
 			return;
 		}
 		this.movement.lastHitPoint = this.movement.hitPoint;
 		this.lastGroundNormal = this.groundNormal;
-		Vector3 vector5 = new Vector3(vector.x, 0f, vector.z);
+		Vector3 oldHVelocity = new Vector3(velocity.x, 0f, velocity.z);
 		// Velocity is rebuilt from the real displacement so walls and slopes that stopped the
 		// controller also reduce the stored velocity.
-		this.movement.velocity = (this.tr.position - vector3) / Time.deltaTime;
-		Vector3 vector6 = new Vector3(this.movement.velocity.x, 0f, this.movement.velocity.z);
+		this.movement.velocity = (this.tr.position - lastPosition) / Time.deltaTime;
+		Vector3 newHVelocity = new Vector3(this.movement.velocity.x, 0f, this.movement.velocity.z);
 		// Horizontal speed keeps the intended magnitude but takes the direction actually
 		// travelled; with no intended horizontal motion, any sideways drift is dropped.
-		if (vector5 == Vector3.zero)
+		if (oldHVelocity == Vector3.zero)
 		{
 			this.movement.velocity = new Vector3(0f, this.movement.velocity.y, 0f);
 		}
 		else
 		{
-			this.movement.velocity = vector5.magnitude * vector6.normalized + this.movement.velocity.y * Vector3.up;
+			this.movement.velocity = oldHVelocity.magnitude * newHVelocity.normalized + this.movement.velocity.y * Vector3.up;
 		}
 		// Vertical speed is held to the intended value: upward speed may not exceed it, and
 		// falling more than 0.001 faster than intended is reset to it, so the downward snap does
 		// not leak into velocity.
-		if (!(movement.velocity.y <= 0f))
+		if (movement.velocity.y > 0f)
 		{
-			if (!(movement.velocity.y <= vector.y))
+			if (movement.velocity.y > velocity.y)
 			{
-				this.movement.velocity.y = vector.y;
+				this.movement.velocity.y = velocity.y;
 			}
 		}
-		if (!(movement.velocity.y >= vector.y - 0.001f))
+		if (movement.velocity.y < velocity.y - 0.001f)
 		{
-			if (!(movement.velocity.y >= 0f))
+			if (movement.velocity.y < 0f)
 			{
-				this.movement.velocity.y = vector.y;
+				this.movement.velocity.y = velocity.y;
 			}
 		}
 		// Losing ground undoes the snap distance added before Move and sends OnFall to other
 		// scripts on the object.
-		if (this.grounded && !characterMotor.IsGroundedTest())
+		if (this.grounded && !IsGroundedTest())
 		{
 			this.grounded = false;
 			this.SendMessage("OnFall", SendMessageOptions.DontRequireReceiver);
-			if (!(num <= 0f))
+			if (pushDownOffset > 0f)
 			{
-				this.tr.position = this.tr.position + num * Vector3.up;
+				this.tr.position = this.tr.position + pushDownOffset * Vector3.up;
 			}
 		}
-		else if (!this.grounded && characterMotor.IsGroundedTest())
+		else if (!this.grounded && IsGroundedTest())
 		{
 			// Landing plays a footstep, clears the jumping flag and sends OnLand.
 			this.audio.clip = this.footstepSounds[this.footstepType];
-			this.audio.pitch = 1f + (float)UnityEngine.Random.Range(0, 100) / 100f;
+			this.audio.pitch = 1f + UnityEngine.Random.Range(0, 100) / 100f;
 			if (!GameManagerScript.classAudio.mute)
 			{
 				this.audio.Play();
@@ -220,19 +218,17 @@ public class CharacterMotor : MonoBehaviour
 	/// </summary>
 	public virtual void FixedUpdate()
 	{
-		CharacterMotor characterMotor = this;
 		if (useFixedUpdate)
 		{
-			characterMotor.UpdateFunction();
+			UpdateFunction();
 		}
 	}
 
 	public virtual void Update()
 	{
-		CharacterMotor characterMotor = this;
 		if (!useFixedUpdate)
 		{
-			characterMotor.UpdateFunction();
+			UpdateFunction();
 		}
 	}
 
@@ -242,31 +238,30 @@ public class CharacterMotor : MonoBehaviour
 	/// </summary>
 	private Vector3 ApplyInputVelocityChange(Vector3 velocity)
 	{
-		CharacterMotor characterMotor = this;
 		if (!canControl)
 		{
 			this.inputMoveDirection = Vector3.zero;
 		}
-		Vector3 vector = default(Vector3);
-		Vector3 vector2;
+		Vector3 desiredVelocity;
+		Vector3 projectedMoveDir;
 		// On ground steeper than slopeLimit the desired velocity points downhill along the
 		// normal's horizontal part, with input along it weighted by speedControl and across it by
 		// sidewaysControl, all scaled by slidingSpeed.
 		if (grounded && TooSteep())
 		{
-			vector = new Vector3(this.groundNormal.x, 0f, this.groundNormal.z).normalized;
-			vector2 = Vector3.Project(this.inputMoveDirection, vector);
-			vector = vector + vector2 * this.sliding.speedControl + (this.inputMoveDirection - vector2) * this.sliding.sidewaysControl;
-			vector *= this.sliding.slidingSpeed;
+			desiredVelocity = new Vector3(this.groundNormal.x, 0f, this.groundNormal.z).normalized;
+			projectedMoveDir = Vector3.Project(this.inputMoveDirection, desiredVelocity);
+			desiredVelocity = desiredVelocity + projectedMoveDir * this.sliding.speedControl + (this.inputMoveDirection - projectedMoveDir) * this.sliding.sidewaysControl;
+			desiredVelocity *= this.sliding.slidingSpeed;
 		}
 		else
 		{
-			vector = characterMotor.GetDesiredHorizontalVelocity();
+			desiredVelocity = GetDesiredHorizontalVelocity();
 		}
 		if (this.grounded)
 		{
 			// Tilts the desired grounded velocity to lie in the ground plane.
-			vector = characterMotor.AdjustGroundVelocityToNormal(vector, this.groundNormal);
+			desiredVelocity = AdjustGroundVelocityToNormal(desiredVelocity, this.groundNormal);
 		}
 		else
 		{
@@ -274,21 +269,17 @@ public class CharacterMotor : MonoBehaviour
 			// ApplyGravityAndJumping, which reads movement.velocity.y instead.
 			velocity.y = 0f;
 		}
-		if (!this.grounded)
+		float maxVelocityChange = GetMaxAcceleration(this.grounded) * Time.deltaTime;
+		Vector3 velocityChangeVector = desiredVelocity - velocity;
+		if (velocityChangeVector.sqrMagnitude > maxVelocityChange * maxVelocityChange)
 		{
-			velocity.y = 0f;
-		}
-		float num = GetMaxAcceleration(this.grounded) * Time.deltaTime;
-		Vector3 vector3 = vector - velocity;
-		if (!(vector3.sqrMagnitude <= num * num))
-		{
-			vector3 = vector3.normalized * num;
+			velocityChangeVector = velocityChangeVector.normalized * maxVelocityChange;
 		}
 		// With control gone the zeroed input still brakes a grounded player to a stop, while an
 		// airborne one keeps its velocity unchanged.
 		if (this.grounded || canControl)
 		{
-			velocity += vector3;
+			velocity += velocityChangeVector;
 		}
 		if (this.grounded)
 		{
@@ -304,19 +295,19 @@ public class CharacterMotor : MonoBehaviour
 		// from the stored vertical velocity and is capped at maxFallSpeed.
 		if (grounded)
 		{
-			velocity.y = Mathf.Min((float)0, velocity.y) - movement.gravity * Time.deltaTime;
+			velocity.y = Mathf.Min(0f, velocity.y) - movement.gravity * Time.deltaTime;
 		}
 		else
 		{
 			velocity.y = movement.velocity.y - movement.gravity * Time.deltaTime;
-			velocity.y = Mathf.Max(velocity.y, (float)(-movement.maxFallSpeed));
+			velocity.y = Mathf.Max(velocity.y, -movement.maxFallSpeed);
 		}
 		// A jump needs ground that is not too steep, jumping enabled, control and jump input; the
 		// launch speed sqrt(2 × gravity × height) reaches baseHeight, e.g. gravity 20 and height 1
 		// give about 6.32.
-		if (grounded && this.grounded && jumping.enabled && canControl && inputJump && !TooSteep())
+		if (grounded && jumping.enabled && canControl && inputJump && !TooSteep())
 		{
-			this.audio.clip = this.jumpSounds[(int)Mathf.Floor((float)UnityEngine.Random.Range(0, this.jumpSounds.Length))];
+			this.audio.clip = this.jumpSounds[(int)Mathf.Floor(UnityEngine.Random.Range(0, this.jumpSounds.Length))];
 			if (!GameManagerScript.classAudio.mute)
 			{
 				this.audio.Play();
@@ -337,12 +328,11 @@ public class CharacterMotor : MonoBehaviour
 	/// </summary>
 	public virtual void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		bool flag = true;
-		if (LevelManagerScript.gameState != GameState.gsPlaying || LevelManagerScript.killedThisFrame == flag)
+		if (LevelManagerScript.gameState != GameState.gsPlaying || LevelManagerScript.killedThisFrame)
 		{
 			return;
 		}
-		if (!(hit.collider.tag != "bluefloor"))
+		if (hit.collider.tag == "bluefloor")
 		{
 			BlueFloorScript blueFloorScript = (BlueFloorScript)hit.collider.transform.GetComponent("BlueFloorScript");
 			blueFloorScript.step(hit.point);
@@ -352,7 +342,7 @@ public class CharacterMotor : MonoBehaviour
 			ForestDudeScript forestDudeScript = (ForestDudeScript)hit.collider.transform.GetComponent("ForestDudeScript");
 			forestDudeScript.step(hit.point);
 		}
-		else if (!(hit.collider.tag != "acid"))
+		else if (hit.collider.tag == "acid")
 		{
 			RedAcidScript redAcidScript = (RedAcidScript)hit.collider.transform.GetComponent("RedAcidScript");
 			if (redAcidScript.swallow(hit.point))
@@ -360,7 +350,7 @@ public class CharacterMotor : MonoBehaviour
 				LevelManagerScript.restartAfterFailure(CauseOfDeath.codAcid);
 			}
 		}
-		else if (!(hit.collider.tag != "bullet"))
+		else if (hit.collider.tag == "bullet")
 		{
 			LevelManagerScript.hitMarkerAt(hit.point);
 			if (LevelManagerScript.attemptRefund(hit.collider.gameObject))
@@ -369,22 +359,22 @@ public class CharacterMotor : MonoBehaviour
 			}
 			LevelManagerScript.restartAfterFailure(CauseOfDeath.codBullet);
 		}
-		else if (!(hit.collider.tag != "skirty"))
+		else if (hit.collider.tag == "skirty")
 		{
 			LevelManagerScript.suggestRestart();
 		}
-		else if (!(hit.collider.tag != "spikey"))
+		else if (hit.collider.tag == "spikey")
 		{
 			LevelManagerScript.restartAfterFailure(CauseOfDeath.codSpikes);
 		}
 		// A hit becomes the ground normal only if it faces up, is flatter than any found so far in
 		// this Move, and came from downward motion; a hit within about 0.03 of the previous one
 		// reuses the previous normal.
-		if (!(hit.normal.y <= 0f))
+		if (hit.normal.y > 0f)
 		{
-			if (!(hit.normal.y <= this.groundNormal.y))
+			if (hit.normal.y > this.groundNormal.y)
 			{
-				if (!(hit.moveDirection.y >= 0f))
+				if (hit.moveDirection.y < 0f)
 				{
 					if ((hit.point - movement.lastHitPoint).sqrMagnitude > 0.001f || this.lastGroundNormal == Vector3.zero)
 					{
@@ -395,11 +385,11 @@ public class CharacterMotor : MonoBehaviour
 						this.groundNormal = this.lastGroundNormal;
 					}
 					this.movement.hitPoint = hit.point;
-					if (!(hit.collider.tag != "ground"))
+					if (hit.collider.tag == "ground")
 					{
 						this.footstepType = 0;
 					}
-					else if (!(hit.collider.tag != "stone"))
+					else if (hit.collider.tag == "stone")
 					{
 						this.footstepType = 1;
 					}
@@ -414,19 +404,18 @@ public class CharacterMotor : MonoBehaviour
 
 	/// <summary>
 	/// Input is taken into local space for MaxSpeedInDirection; on ground the speed is scaled by
-	/// slopeSpeedMultiplier at the slope angle of the current velocity in degrees, 57.29578
-	/// converting from radians.
+	/// slopeSpeedMultiplier at the slope angle of the current velocity in degrees.
 	/// </summary>
 	private Vector3 GetDesiredHorizontalVelocity()
 	{
-		Vector3 vector = tr.InverseTransformDirection(this.inputMoveDirection);
-		float num = MaxSpeedInDirection(vector);
+		Vector3 desiredLocalDirection = tr.InverseTransformDirection(this.inputMoveDirection);
+		float maxSpeed = MaxSpeedInDirection(desiredLocalDirection);
 		if (this.grounded)
 		{
-			float num2 = Mathf.Asin(this.movement.velocity.normalized.y) * 57.29578f;
-			num *= movement.slopeSpeedMultiplier.Evaluate(num2);
+			float movementSlopeAngle = Mathf.Asin(this.movement.velocity.normalized.y) * Mathf.Rad2Deg;
+			maxSpeed *= movement.slopeSpeedMultiplier.Evaluate(movementSlopeAngle);
 		}
-		return this.tr.TransformDirection(vector * num);
+		return this.tr.TransformDirection(desiredLocalDirection * maxSpeed);
 	}
 
 	/// <summary>
@@ -436,8 +425,8 @@ public class CharacterMotor : MonoBehaviour
 	/// </summary>
 	private Vector3 AdjustGroundVelocityToNormal(Vector3 hVelocity, Vector3 groundNormal)
 	{
-		Vector3 normalized = Vector3.Cross(Vector3.up, hVelocity);
-		return Vector3.Cross(normalized, groundNormal).normalized * hVelocity.magnitude;
+		Vector3 sideways = Vector3.Cross(Vector3.up, hVelocity);
+		return Vector3.Cross(sideways, groundNormal).normalized * hVelocity.magnitude;
 	}
 
 	private bool IsGroundedTest()
@@ -466,16 +455,7 @@ public class CharacterMotor : MonoBehaviour
 
 	public virtual bool IsSliding()
 	{
-		bool flag = this.grounded;
-		if (flag)
-		{
-			flag = sliding.enabled;
-		}
-		if (flag)
-		{
-			flag = TooSteep();
-		}
-		return flag;
+		return this.grounded && sliding.enabled && TooSteep();
 	}
 
 	public virtual bool IsTouchingCeiling()
@@ -494,7 +474,7 @@ public class CharacterMotor : MonoBehaviour
 	/// </summary>
 	public virtual bool TooSteep()
 	{
-		return !(this.groundNormal.y > Mathf.Cos(this.controller.slopeLimit * 0.017453292f));
+		return this.groundNormal.y <= Mathf.Cos(this.controller.slopeLimit * Mathf.Deg2Rad);
 	}
 
 	public virtual Vector3 GetDirection()
@@ -541,9 +521,9 @@ public class CharacterMotor : MonoBehaviour
 	public virtual void FixToGround()
 	{
 		jumping.jumping = false;
-		SetVelocity(new Vector3((float)0, (float)0, (float)0));
+		SetVelocity(Vector3.zero);
 		grounded = true;
-		controller.Move((float)(-10) * Vector3.up);
+		controller.Move(-10 * Vector3.up);
 		tr.position = tr.position + Vector3.up * 0.01f;
 	}
 }
