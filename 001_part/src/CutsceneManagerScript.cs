@@ -47,7 +47,7 @@ public class CutsceneManagerScript : MonoBehaviour
 
 	private Vector3 planetEulers = new Vector3(1.404655f, 257.3869f, 34.4953f);
 
-	private Vector3 planetPosition = new Vector3(236.3496f, (float)200, 697.687f);
+	private Vector3 planetPosition = new Vector3(236.3496f, 200f, 697.687f);
 
 	private Vector3 planetDisplacement;
 
@@ -55,7 +55,7 @@ public class CutsceneManagerScript : MonoBehaviour
 
 	private Vector3 sunPosition = new Vector3(886.6096f, 561.7089f, 536.1961f);
 
-	private Vector3 sunScale = new Vector3((float)200, (float)200, (float)200);
+	private Vector3 sunScale = new Vector3(200f, 200f, 200f);
 
 	private Camera maincamera;
 
@@ -82,11 +82,11 @@ public class CutsceneManagerScript : MonoBehaviour
 		blackness = GameObject.Find("blackness").transform;
 		// Starting fully black gives the first shot's fade-in something to clear.
 		Color color = this.blackness.renderer.material.color;
-		color.a = (float)1;
+		color.a = 1f;
 		this.blackness.renderer.material.color = color;
-		GameManagerScript.gameMusic.panVolume((float)0, 1.5f);
-		maincamera.backgroundColor = new Color(0.886f, 0.886f, 0.886f, (float)1);
-		RenderSettings.ambientLight = new Color((float)0, (float)0, (float)0, (float)1);
+		GameManagerScript.gameMusic.panVolume(0f, 1.5f);
+		maincamera.backgroundColor = new Color(0.886f, 0.886f, 0.886f, 1f);
+		RenderSettings.ambientLight = new Color(0f, 0f, 0f, 1f);
 		RenderSettings.fog = (GameManagerScript.currentWorld == "swamp");
 		RenderSettings.fogColor = maincamera.backgroundColor;
 		RenderSettings.fogDensity = 0.08f;
@@ -98,7 +98,7 @@ public class CutsceneManagerScript : MonoBehaviour
 		this.SnowParticleSystem.SetActive(GameManagerScript.currentWorld == "mountains");
 		if (GameManagerScript.currentWorld == "forest")
 		{
-			maincamera.backgroundColor = new Color(0.83f, 0.83f, 0.86f, (float)1);
+			maincamera.backgroundColor = new Color(0.83f, 0.83f, 0.86f, 1f);
 		}
 		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("sun", typeof(GameObject))) as GameObject;
 		gameObject.transform.position = this.sunPosition;
@@ -107,40 +107,39 @@ public class CutsceneManagerScript : MonoBehaviour
 		this.planet.transform.localEulerAngles = this.planetEulers;
 		// A world name not listed leaves the planet at its prefab scale and the solar system
 		// displacement at zero.
-		string text = GameManagerScript.currentWorld;
-		if (text == "city")
+		string world = GameManagerScript.currentWorld;
+		if (world == "city")
 		{
 			this.planet.transform.localScale = this.planetScale;
 		}
-		else if (text == "village")
+		else if (world == "village")
 		{
 			this.planet.transform.localScale = this.planetScale * 1.5f;
 		}
-		else if (text == "forest" || text == "swamp")
+		else if (world == "forest" || world == "swamp")
 		{
 			this.planet.transform.localScale = this.planetScale * 1.75f;
 		}
-		else if (text == "mountains")
+		else if (world == "mountains")
 		{
 			this.planet.transform.localScale = this.planetScale * 2.5f;
 		}
 		this.solarSystem = (UnityEngine.Object.Instantiate(Resources.Load("solarSystem", typeof(GameObject))) as GameObject);
-		string text2 = GameManagerScript.currentWorld;
 		// The solar system is offset against the planet's direction by 0, 1, 2 or 4 times 75
 		// units, then flattened to horizontal.
-		if (text2 == "city")
+		if (world == "city")
 		{
 			this.solarSystemDisplacement = -this.planetPosition.normalized * 0f * 75f;
 		}
-		else if (text2 == "village")
+		else if (world == "village")
 		{
 			this.solarSystemDisplacement = -this.planetPosition.normalized * 1f * 75f;
 		}
-		else if (text2 == "forest" || text2 == "swamp")
+		else if (world == "forest" || world == "swamp")
 		{
 			this.solarSystemDisplacement = -this.planetPosition.normalized * 2f * 75f;
 		}
-		else if (text2 == "mountains")
+		else if (world == "mountains")
 		{
 			this.solarSystemDisplacement = -this.planetPosition.normalized * 4f * 75f;
 		}
@@ -161,33 +160,33 @@ public class CutsceneManagerScript : MonoBehaviour
 		this.time += Time.deltaTime;
 		if (this.onCamera < this.cameraTimes.Length)
 		{
-			if (!(this.time <= this.cameraTimes[this.onCamera]))
+			if (this.time > this.cameraTimes[this.onCamera])
 			{
 				this.nextCamera();
 			}
 			if (onCamera < cameraTimes.Length)
 			{
-				if (!(fadein[this.onCamera] <= 0f))
+				if (fadein[this.onCamera] > 0f)
 				{
-					if (!(time >= fadein[this.onCamera]))
+					if (time < fadein[this.onCamera])
 					{
 						// Fade-in alpha runs from 1 at the shot start to 0 at fadein seconds; e.g.
 						// fadein 2 at time 0.5 gives 0.75.
-						float num = Mathf.Clamp(this.fadein[this.onCamera] - this.time, (float)0, this.fadein[this.onCamera]) / this.fadein[this.onCamera];
+						float alpha = Mathf.Clamp(this.fadein[this.onCamera] - this.time, 0f, this.fadein[this.onCamera]) / this.fadein[this.onCamera];
 						Color color = this.blackness.renderer.material.color;
-						color.a = num;
+						color.a = alpha;
 						this.blackness.renderer.material.color = color;
 					}
 				}
-				if (!(this.fadeout[this.onCamera] <= 0f))
+				if (this.fadeout[this.onCamera] > 0f)
 				{
-					if (!(this.cameraTimes[this.onCamera] - this.time >= this.fadeout[this.onCamera]))
+					if (this.cameraTimes[this.onCamera] - this.time < this.fadeout[this.onCamera])
 					{
 						// Fade-out alpha rises from 0 to 1 over the last fadeout seconds; with a
 						// 10-second shot and fadeout 2, time 9 gives 0.5.
-						float num3 = 1f - Mathf.Clamp(this.cameraTimes[this.onCamera] - this.time, (float)0, this.fadeout[this.onCamera]) / this.fadeout[this.onCamera];
+						float alpha = 1f - Mathf.Clamp(this.cameraTimes[this.onCamera] - this.time, 0f, this.fadeout[this.onCamera]) / this.fadeout[this.onCamera];
 						Color color = this.blackness.renderer.material.color;
-						color.a = num3;
+						color.a = alpha;
 						this.blackness.renderer.material.color = color;
 					}
 				}
@@ -196,7 +195,7 @@ public class CutsceneManagerScript : MonoBehaviour
 				this.maincamera.transform.rotation = Quaternion.Slerp(this.cutsceneCameras[this.onCamera * 2].rotation, this.cutsceneCameras[this.onCamera * 2 + 1].rotation, this.time / this.cameraTimes[this.onCamera]);
 			}
 		}
-		else if (this.onCamera == this.cameraTimes.Length && !(time <= 2f))
+		else if (this.onCamera == this.cameraTimes.Length && time > 2f)
 		{
 			// After the last shot the scene waits 2 seconds on black before loading.
 			this.loadLevel();
@@ -232,17 +231,15 @@ public class CutsceneManagerScript : MonoBehaviour
 		if (onCamera == cameraTimes.Length)
 		{
 			this.time = 0f;
-			int num = 1;
 			Color color = this.blackness.renderer.material.color;
-			color.a = (float)num;
+			color.a = 1f;
 			this.blackness.renderer.material.color = color;
 		}
 		else if (this.onCamera < this.cameraTimes.Length)
 		{
 			this.time = 0f;
-			int num3 = 0;
 			Color color = this.blackness.renderer.material.color;
-			color.a = (float)num3;
+			color.a = 0f;
 			this.blackness.renderer.material.color = color;
 		}
 		else
