@@ -37,15 +37,14 @@ public class CreditsTextsScript : MonoBehaviour
 	{
 		this.timer = 0f;
 		this.index = -1;
-		GameManagerScript.gameMusic.setVolume((float)0);
+		GameManagerScript.gameMusic.setVolume(0f);
 		GameManagerScript.gameMusic.attemptChangeTrack("menu");
-		GameManagerScript.gameMusic.panVolume((float)1, (float)1);
+		GameManagerScript.gameMusic.panVolume(1f, 1f);
 		this.bigGUIText = this.transform.Find("BigText").guiText;
 		this.smallGUIText = this.transform.Find("SmallText").guiText;
 		this.whiteness = GameObject.Find("whiteness").transform;
-		int num = 0;
 		Color color = this.whiteness.renderer.material.color;
-		color.a = (float)num;
+		color.a = 0f;
 		this.whiteness.renderer.material.color = color;
 		this.bigTexts = new UnityScript.Lang.Array();
 		this.smallTexts = new UnityScript.Lang.Array();
@@ -54,43 +53,43 @@ public class CreditsTextsScript : MonoBehaviour
 		// per entry.
 		this.bigTexts.Add(string.Empty);
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)6);
+		this.times.Add(6);
 		this.bigTexts.Add("Lovely Planet");
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)5);
+		this.times.Add(5);
 		this.bigTexts.Add(string.Empty);
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)2);
+		this.times.Add(2);
 		this.bigTexts.Add("Publisher");
 		this.smallTexts.Add("Sample Publishing");
-		this.times.Add((object)3);
+		this.times.Add(3);
 		this.bigTexts.Add(string.Empty);
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)2);
+		this.times.Add(2);
 		this.bigTexts.Add("Design/Programming");
 		this.smallTexts.Add("Sam Sample");
-		this.times.Add((object)5);
+		this.times.Add(5);
 		this.bigTexts.Add(string.Empty);
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)2);
+		this.times.Add(2);
 		this.bigTexts.Add("Music");
 		this.smallTexts.Add("Alex Example");
-		this.times.Add((object)4);
+		this.times.Add(4);
 		this.bigTexts.Add("SFX");
 		this.smallTexts.Add("Alex Example");
-		this.times.Add((object)2);
+		this.times.Add(2);
 		this.bigTexts.Add("SFX");
 		this.smallTexts.Add("freesound.org");
-		this.times.Add((object)2);
+		this.times.Add(2);
 		this.bigTexts.Add(string.Empty);
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)2);
+		this.times.Add(2);
 		this.bigTexts.Add("Thank you for playing");
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)4);
+		this.times.Add(4);
 		this.bigTexts.Add(string.Empty);
 		this.smallTexts.Add(string.Empty);
-		this.times.Add((object)5);
+		this.times.Add(5);
 		this.nextText();
 	}
 
@@ -105,7 +104,7 @@ public class CreditsTextsScript : MonoBehaviour
 		else if (this.index < 999)
 		{
 			this.index = 9999;
-			if (!(timer <= 0f))
+			if (timer > 0f)
 			{
 				this.timer += Time.deltaTime;
 			}
@@ -127,11 +126,11 @@ public class CreditsTextsScript : MonoBehaviour
 		// flag set.
 		if (this.index > 1000)
 		{
-			float val = Mathf.Clamp(this.timer / 5f, (float)0, (float)1);
+			float alpha = Mathf.Clamp(this.timer / 5f, 0f, 1f);
 			Color color = whiteness.renderer.material.color;
-			color.a = val;
+			color.a = alpha;
 			this.whiteness.renderer.material.color = color;
-			if (!(timer <= 6f))
+			if (timer > 6f)
 			{
 				GameManagerScript.toWorldMenu = true;
 				Application.LoadLevel("mainmenu");
