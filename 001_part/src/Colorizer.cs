@@ -10,7 +10,7 @@ public class Colorizer : MonoBehaviour
 {
 	public float speed = 1f;
 
-	public Vector2 direction = new Vector2((float)1, (float)1);
+	public Vector2 direction = new Vector2(1f, 1f);
 
 	public virtual void Start()
 	{

@@ -18,7 +18,7 @@ public class DroneScript : MonoBehaviour
 
 	private bool canSeePlayer;
 
-	public Vector3 speed = new Vector3((float)1, (float)1, (float)1);
+	public Vector3 speed = Vector3.one;
 
 	public Vector3 displacement;
 
@@ -66,19 +66,18 @@ public class DroneScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (LevelManagerScript.gameState == GameState.gsFinished)
 		{
 			return;
 		}
 		if (this.state == 1)
 		{
-			if (this.noTarget == flag)
+			if (this.noTarget)
 			{
 				this.vel = this.speed;
 				// The rotor turns at 180 degrees per second plus 90 per unit of vertical speed, so
 				// a drone with zero vertical speed spins at exactly 180.
-				this.helicopterRotor.Rotate((float)0, (float)0, (Mathf.Abs(this.vel.y) * 90f + 180f) * Time.deltaTime);
+				this.helicopterRotor.Rotate(0f, 0f, (Mathf.Abs(this.vel.y) * 90f + 180f) * Time.deltaTime);
 			}
 			else if (this.runsToEnd)
 			{
@@ -89,7 +88,7 @@ public class DroneScript : MonoBehaviour
 				this.vel.x = Mathf.Clamp(this.vel.x, -this.speed.x, this.speed.x);
 				this.vel.y = 0f;
 				this.vel.z = Mathf.Clamp(this.vel.z, -this.speed.z, this.speed.z);
-				this.helicopterRotor.Rotate((float)0, (float)0, (Mathf.Abs(this.vel.y) * 90f + 180f) * Time.deltaTime);
+				this.helicopterRotor.Rotate(0f, 0f, (Mathf.Abs(this.vel.y) * 90f + 180f) * Time.deltaTime);
 			}
 			else
 			{
@@ -97,7 +96,7 @@ public class DroneScript : MonoBehaviour
 				this.vel.x = Mathf.Clamp(this.vel.x, -this.speed.x, this.speed.x);
 				this.vel.y = Mathf.Clamp(this.vel.y, -this.speed.y, this.speed.y);
 				this.vel.z = Mathf.Clamp(this.vel.z, -this.speed.z, this.speed.z);
-				this.helicopterRotor.Rotate((float)0, (float)0, (Mathf.Abs(this.vel.y) * 90f + 180f) * Time.deltaTime);
+				this.helicopterRotor.Rotate(0f, 0f, (Mathf.Abs(this.vel.y) * 90f + 180f) * Time.deltaTime);
 			}
 		}
 		else
@@ -105,7 +104,7 @@ public class DroneScript : MonoBehaviour
 			// destroy zeroed the vertical speed, so the fall starts from rest while horizontal
 			// velocity carries on.
 			this.vel.y -= 9.8f * Time.deltaTime;
-			this.helicopterRotor.Rotate((float)0, (float)0, (-(Mathf.Abs(vel.y) * 20f)) * Time.deltaTime);
+			this.helicopterRotor.Rotate(0f, 0f, -(Mathf.Abs(vel.y) * 20f) * Time.deltaTime);
 		}
 		this.transform.position += this.vel * Time.deltaTime;
 	}
