@@ -35,8 +35,8 @@ public class LookTest : LevelTest
 	{
 		StartGame();
 		var both = Make<MouseLook>().transform;
-		var yaw = Make<MouseLook>(); yaw.axes = RotaionAxes.MouseX;
-		var pitch = Make<MouseLook>(); pitch.axes = RotaionAxes.MouseY;
+		var yaw = Make<MouseLook>(); yaw.axes = RotationAxes.MouseX;
+		var pitch = Make<MouseLook>(); pitch.axes = RotationAxes.MouseY;
 		var other = Make<part002::MouseLook>().transform;
 		var cs = Make<part002::MouseLookCS>().transform;
 		EngineHost.SetAxis("Mouse X", 1);

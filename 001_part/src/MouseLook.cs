@@ -6,7 +6,7 @@ using UnityScript.Lang;
 [Serializable]
 public class MouseLook : MonoBehaviour
 {
-    public RotaionAxes axes = RotaionAxes.MouseXAndY;
+    public RotationAxes axes = RotationAxes.MouseXAndY;
 
     public float sensitivityX = 15;
 
@@ -37,7 +37,7 @@ public class MouseLook : MonoBehaviour
         // Joystick input is scaled by frame time times 50 to sit in a range close to mouse deltas.
         motionX += Input.GetAxis("JoystickLookX") * Time.deltaTime * 50;
         motionY += Input.GetAxis("JoystickLookY") * Time.deltaTime * 50;
-        if (axes == RotaionAxes.MouseXAndY)
+        if (axes == RotationAxes.MouseXAndY)
         {
             // Yaw is taken from the current angles and stays unclamped; pitch is kept in rotationY
             // and clamped to minimumY..maximumY.
@@ -46,7 +46,7 @@ public class MouseLook : MonoBehaviour
             rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
             transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0);
         }
-        else if (axes == RotaionAxes.MouseX)
+        else if (axes == RotationAxes.MouseX)
         {
             transform.Rotate(0, motionX * sensitivityX * sensitivityModifier, 0);
         }

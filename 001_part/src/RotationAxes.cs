@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public enum RotaionAxes {
+public enum RotationAxes {
 	MouseXAndY = 0,
 	MouseX = 1,
 	MouseY = 2
