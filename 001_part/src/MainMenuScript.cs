@@ -82,8 +82,8 @@ public class MainMenuScript : MonoBehaviour
     public virtual void Start()
     {
         Screen.showCursor = false;
-        GameManagerScript.isJoystick = ((System.Array)Input.GetJoystickNames()).Length > 0;
-        transform.camera.backgroundColor = menuColors[(int)Mathf.Floor(UnityEngine.Random.Range(0, ((System.Array)menuColors).Length))];
+        GameManagerScript.isJoystick = Input.GetJoystickNames().Length > 0;
+        transform.camera.backgroundColor = menuColors[(int)Mathf.Floor(UnityEngine.Random.Range(0, menuColors.Length))];
         menusHashtable = new Hashtable();
         menusHashtable.Add("world", GameObject.Find("WorldMenu").GetComponent<MenuScript>());
         menusHashtable.Add("city", GameObject.Find("World1").GetComponent<MenuScript>());
@@ -105,7 +105,7 @@ public class MainMenuScript : MonoBehaviour
             // played so far plus the next one are shown.
             if (RuntimeServices.EqualityOperator(GameManagerScript.getWorldCompletionStatus("city"), 0))
             {
-                ((MenuScript)menusHashtable["city"]).setActiveLength((GameManagerScript.getWorldCompletionCount("city") + 1));
+                ((MenuScript)menusHashtable["city"]).setActiveLength(GameManagerScript.getWorldCompletionCount("city") + 1);
             }
             // The other worlds only open once the city count passes cityUnlocksAt; up to then the
             // world menu stays at one entry.
@@ -117,13 +117,13 @@ public class MainMenuScript : MonoBehaviour
                     // not, its unlock hint is placed on entry i.
                     for (int i = 1; i < 5; i++)
                     {
-                        if (RuntimeServices.ToBool(GameManagerScript.getWorldProgressed(GameManagerScript.getWorldFromWorldIndex((i - 1)))))
+                        if (RuntimeServices.ToBool(GameManagerScript.getWorldProgressed(GameManagerScript.getWorldFromWorldIndex(i - 1))))
                         {
-                            ((MenuScript)menusHashtable["world"]).setActiveLength((i + 1));
+                            ((MenuScript)menusHashtable["world"]).setActiveLength(i + 1);
                         }
                         else
                         {
-                            ProgressIndicator.text = (string)GameManagerScript.getWorldUnlockString(GameManagerScript.getWorldFromWorldIndex((i - 1)));
+                            ProgressIndicator.text = (string)GameManagerScript.getWorldUnlockString(GameManagerScript.getWorldFromWorldIndex(i - 1));
                             ProgressIndicator.transform.position = ((MenuScript)menusHashtable["world"]).getItemPosition(i);
                             // Setting i to 100 ends the loop, so only the first locked world shows
                             // a hint.
@@ -204,8 +204,8 @@ public class MainMenuScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the current menu and its displays without moving cursorTarget; the public switchToMenu
-    /// overloads set cursorTarget first.
+    /// Sets the current menu and its displays; the closing zero move also sets cursorTarget to the
+    /// highlight.
     /// </summary>
     public virtual void _switchToMenu(string w)
     {
@@ -224,20 +224,20 @@ public class MainMenuScript : MonoBehaviour
                 {
                     if (((MenuScript)menusHashtable[GameManagerScript.currentWorld]).secrets.Length > (i - 1))
                     {
-                        GameObject.Find(("star" + i + "Dark")).transform.renderer.enabled = true;
+                        GameObject.Find("star" + i + "Dark").transform.renderer.enabled = true;
                         if (RuntimeServices.ToBool(GameManagerScript.getSecretUnlocked(((MenuScript)menusHashtable[GameManagerScript.currentWorld]).secrets[i - 1])))
                         {
-                            GameObject.Find(("star" + i)).transform.renderer.enabled = true;
+                            GameObject.Find("star" + i).transform.renderer.enabled = true;
                         }
                         else
                         {
-                            GameObject.Find(("star" + i)).transform.renderer.enabled = false;
+                            GameObject.Find("star" + i).transform.renderer.enabled = false;
                         }
                     }
                     else
                     {
-                        GameObject.Find(("star" + i + "Dark")).transform.renderer.enabled = false;
-                        GameObject.Find(("star" + i)).transform.renderer.enabled = false;
+                        GameObject.Find("star" + i + "Dark").transform.renderer.enabled = false;
+                        GameObject.Find("star" + i).transform.renderer.enabled = false;
                     }
                 }
             }
@@ -412,7 +412,7 @@ public class MainMenuScript : MonoBehaviour
             }
             // Shift+Forward and Backward both move back 5 items; Forward on its own moves forward
             // 5.
-            if (((Input.GetKey(KeyCode.LeftShift) && Input.GetButtonUp("Forward")) || Input.GetButtonUp("Backward")))
+            if ((Input.GetKey(KeyCode.LeftShift) && Input.GetButtonUp("Forward")) || Input.GetButtonUp("Backward"))
             {
                 cursorMoveBy(-5);
             }
@@ -424,7 +424,7 @@ public class MainMenuScript : MonoBehaviour
             {
                 GameManagerScript.gameMusic.toggleMute();
             }
-            if ((Input.GetKeyDown("=") || Input.GetKeyDown("-")))
+            if (Input.GetKeyDown("=") || Input.GetKeyDown("-"))
             {
                 GameManagerScript.playMenuItemSound();
             }

@@ -72,17 +72,17 @@ public class MenuScript : MonoBehaviour
     /// Clamped to 1..subs.Length, so callers may pass 100 or 999 to mean "all". Highlight is not
     /// clamped here, so it may still point at an item that is now hidden.
     /// </summary>
-    public virtual void setActiveLength(int e)
+    public virtual void setActiveLength(int length)
     {
-        if (e < 1)
+        if (length < 1)
         {
-            e = 1;
+            length = 1;
         }
-        if (e > subs.Length)
+        if (length > subs.Length)
         {
-            e = subs.Length;
+            length = subs.Length;
         }
-        activeLength = e;
+        activeLength = length;
         for (int i = 0; i < subs.Length; i++)
         {
             subs[i].gameObject.SetActive(i < activeLength);

@@ -47,7 +47,7 @@ public class ScorecardScript : MonoBehaviour {
 
 		if (time < 99999) {
 			// A time of 1234 is shown as "12.34s".
-			Timer.text = string.Empty + ((float)time/100f).ToString("0.00")+"s";
+			Timer.text = string.Empty + (time/100f).ToString("0.00")+"s";
 		} else {
 			Timer.text = "- / -";
 		}
@@ -55,7 +55,7 @@ public class ScorecardScript : MonoBehaviour {
 			if (wr == time)
 				WR.text = "WR!";
 			else
-				WR.text = "WR\n"+ ((float)wr/100f).ToString("0.00")+"s";
+				WR.text = "WR\n"+ (wr/100f).ToString("0.00")+"s";
 		else
 			WR.text = "WR\n- / -";
 	}
