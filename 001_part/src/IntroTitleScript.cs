@@ -43,15 +43,15 @@ public class IntroTitleScript : MonoBehaviour
 		publisherName = GameObject.Find("PublisherNameImage").transform.guiTexture;
 		
 		// Kept so the height can follow the new width without stretching.
-		float aspect = (float)companyName.pixelInset.width / (float)companyName.pixelInset.height;
+		float aspect = companyName.pixelInset.width / companyName.pixelInset.height;
 		
 		Rect companyNameRect = companyName.pixelInset;
 		// 80% of the screen width, capped at 1024 px.
-		companyNameRect.width = (float)Mathf.Min(1024, Screen.width * 0.8f); 
+		companyNameRect.width = Mathf.Min(1024, Screen.width * 0.8f); 
 		companyName.pixelInset = companyNameRect;
 		
 		companyNameRect = companyName.pixelInset;
-		companyNameRect.height = (float)(companyNameRect.width / aspect); 
+		companyNameRect.height = companyNameRect.width / aspect; 
 		companyName.pixelInset = companyNameRect;
 
 		companyNameRect = companyName.pixelInset;		
@@ -59,15 +59,15 @@ public class IntroTitleScript : MonoBehaviour
 		companyName.pixelInset = companyNameRect;
 		
 		//setup publisher name
-		aspect = (float)publisherName.pixelInset.width / (float)publisherName.pixelInset.height;
+		aspect = publisherName.pixelInset.width / publisherName.pixelInset.height;
 
 		Rect publisherNameRect = publisherName.pixelInset;
 		// The publisher image caps at 1440 px.
-		publisherNameRect.width = (float)Mathf.Min(1440, Screen.width * 0.8f); 
+		publisherNameRect.width = Mathf.Min(1440, Screen.width * 0.8f); 
 		publisherName.pixelInset = publisherNameRect;
 		
 		publisherNameRect = publisherName.pixelInset;
-		publisherNameRect.height = (float)(publisherNameRect.width / aspect); 
+		publisherNameRect.height = publisherNameRect.width / aspect; 
 		publisherName.pixelInset = publisherNameRect;
 
 		publisherNameRect = publisherName.pixelInset;		
@@ -95,13 +95,13 @@ public class IntroTitleScript : MonoBehaviour
 		
 		//setup alpha values to 0
 		alpha = 0;
-		Color ci = publisherName.color;
-		ci.a = alpha;
-		publisherName.color = ci;
+		Color publisherColor = publisherName.color;
+		publisherColor.a = alpha;
+		publisherName.color = publisherColor;
 		alpha = 0;
-		Color ck = companyName.color;
-		ck.a = alpha;
-		companyName.color = ck;
+		Color companyColor = companyName.color;
+		companyColor.a = alpha;
+		companyName.color = companyColor;
 		
 		//start menu music
 		GameManagerScript.gameMusic.attemptChangeTrack("menu");
@@ -119,9 +119,9 @@ public class IntroTitleScript : MonoBehaviour
 				blackness.renderer.material.color = fadeColor;
 				
 				blendValue = Mathf.Clamp((timer - 1.75f) / 0.1f, 0, 1);
-				Color barColor = companyName.color;
-				barColor.a = blendValue;
-				companyName.color = barColor;
+				Color imageColor = companyName.color;
+				imageColor.a = blendValue;
+				companyName.color = imageColor;
 			} else {
 				// From 6 s to 8 s alpha climbs from 0 to 0.5; the image drops out at 5.1 s.
 				float blendValue = Mathf.Clamp((timer - 6) / 2, 0, 2) / 2;
@@ -130,9 +130,9 @@ public class IntroTitleScript : MonoBehaviour
 				blackness.renderer.material.color = fadeColor;
 				
 				blendValue = 1 - Mathf.Clamp((timer - 5.1f) / 0.1f, 0, 1);
-				Color barColor = companyName.color;
-				barColor.a = blendValue;
-				companyName.color = barColor;
+				Color imageColor = companyName.color;
+				imageColor.a = blendValue;
+				companyName.color = imageColor;
 			}
 
 			// At 8 s the next phase starts with timer at 0, so the black fade restarts from alpha
@@ -152,9 +152,9 @@ public class IntroTitleScript : MonoBehaviour
 				blackness.renderer.material.color = fadeColor;
 				
 				blendValue = Mathf.Clamp((timer - 1.75f) / 0.1f, 0, 1);
-				Color barColor = publisherName.color;
-				barColor.a = blendValue;
-				publisherName.color = barColor;
+				Color imageColor = publisherName.color;
+				imageColor.a = blendValue;
+				publisherName.color = imageColor;
 			} else {
 				float blendValue = Mathf.Clamp((timer - 6) / 2, 0, 2) / 2;
 				Color fadeColor = blackness.renderer.material.color;
@@ -162,9 +162,9 @@ public class IntroTitleScript : MonoBehaviour
 				blackness.renderer.material.color = fadeColor;
 				
 				blendValue = 1 - Mathf.Clamp((timer - 5.1f) / 0.1f, 0, 1);
-				Color barColor = publisherName.color;
-				barColor.a = blendValue;
-				publisherName.color = barColor;
+				Color imageColor = publisherName.color;
+				imageColor.a = blendValue;
+				publisherName.color = imageColor;
 			}
 
 			if (timer > 8) {
@@ -189,14 +189,14 @@ public class IntroTitleScript : MonoBehaviour
 				
 				// The big text comes in at 2.5 s and the small text at 3 s.
 				blendValue = Mathf.Clamp((timer - 2.5f) / 0.1f, 0, 1);
-				Color barColor = bigGUIText.color;
-				barColor.a = blendValue;
-				bigGUIText.color = barColor;
+				Color textColor = bigGUIText.color;
+				textColor.a = blendValue;
+				bigGUIText.color = textColor;
 				
 				blendValue = Mathf.Clamp((timer - 3) / 0.1f, 0, 1);
-				barColor = smallGUIText.color;
-				barColor.a = blendValue;
-				smallGUIText.color = barColor;
+				textColor = smallGUIText.color;
+				textColor.a = blendValue;
+				smallGUIText.color = textColor;
 			} else {
 				float blendValue  = Mathf.Clamp((timer - 8) / 2, 0, 2) / 2;
 				Color fadeColor = blackness.renderer.material.color;
@@ -205,14 +205,14 @@ public class IntroTitleScript : MonoBehaviour
 				
 				// The small text goes at 7 s, the big text at 7.3 s.
 				blendValue = 1 - Mathf.Clamp((timer - 7.3f) / 0.1f, 0, 1);
-				Color barColor = bigGUIText.color;
-				barColor.a = blendValue;
-				bigGUIText.color = barColor;
+				Color textColor = bigGUIText.color;
+				textColor.a = blendValue;
+				bigGUIText.color = textColor;
 				
 				blendValue = 1 - Mathf.Clamp((timer - 7) / 0.1f, 0, 1);
-				barColor = smallGUIText.color;
-				barColor.a = blendValue;
-				smallGUIText.color = barColor;
+				textColor = smallGUIText.color;
+				textColor.a = blendValue;
+				smallGUIText.color = textColor;
 			}
 
 			// Stops the sequence after 10 s in phase 3.
@@ -233,8 +233,8 @@ public class IntroTitleScript : MonoBehaviour
 
 	public virtual void Finish()
 	{
-		// Hides every overlay and leaves the black fully opaque, so the loading screen appears
-		// over black.
+		// Hides the titles and both name images and leaves the black fully opaque, so the loading
+		// screen appears over black.
 		int alpha = 0;
 		Color bigc = bigGUIText.color;
 		bigc.a = alpha;
@@ -246,14 +246,14 @@ public class IntroTitleScript : MonoBehaviour
 		smallGUIText.color = smallc;
 		
 		alpha = 0;
-		Color ci = publisherName.color;
-		ci.a = alpha;
-		publisherName.color = ci;
+		Color publisherColor = publisherName.color;
+		publisherColor.a = alpha;
+		publisherName.color = publisherColor;
 		
 		alpha = 0;
-		Color ck = companyName.color;
-		ck.a = alpha;
-		companyName.color = ck;
+		Color companyColor = companyName.color;
+		companyColor.a = alpha;
+		companyName.color = companyColor;
 		
 		alpha = 1;
 		Color c = blackness.renderer.material.color;

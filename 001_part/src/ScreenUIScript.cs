@@ -3,8 +3,8 @@
  * centred across the screen, with a backing strip sized to the row. A shared cursor walks right in
  * steps of spacer for each non-empty entry. cursorCondence then turns the row width into the left
  * offset that centres the row, and every element is shifted by that offset. SetIcons and SetTexts
- * each start with cursorReset and finish the same way, so the cursor holds layout state only
- * during one of these calls.
+ * each start with cursorReset and finish the same way; the offset they leave is what StripUpdate
+ * reads.
  */
 using UnityEngine;
 
@@ -63,12 +63,12 @@ public class ScreenUIScript : MonoBehaviour {
 		TransStrip.pixelInset = new Rect(Screen.width / 2 - w / 2,0f,w, 70);
 	}
 
-	public void SetText(string text, int num) {
-		if (num == 1)
+	public void SetText(string text, int slot) {
+		if (slot == 1)
 			text1.text = text;
-		if (num == 2)
+		if (slot == 2)
 			text2.text = text;
-		if (num == 3)
+		if (slot == 3)
 			text3.text = text;
 	}
 
