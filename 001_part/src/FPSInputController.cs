@@ -49,9 +49,8 @@ public class FPSInputController : MonoBehaviour
     public virtual void reset()
     {
         transform.position = startPosition;
-        float co = startAngle;
         Vector3 angles = transform.eulerAngles;
-        angles.y = co;
+        angles.y = startAngle;
         transform.eulerAngles = angles;
         motor.FixToGround();
         motor.unfreeze();
@@ -153,7 +152,7 @@ public class FPSInputController : MonoBehaviour
             // 1 below.
             directionVector.x = directionVector.x + (Input.GetAxis("JoystickMoveX") * 2);
             directionVector.z = directionVector.z + (Input.GetAxis("JoystickMoveY") * 2);
-            if (!(transform.position.y >= fallHeight))
+            if (transform.position.y < fallHeight)
             {
                 GameManagerScript.playKilledByDropSound();
                 LevelManagerScript.restartAfterFailure(CauseOfDeath.codFall);
@@ -178,20 +177,18 @@ public class FPSInputController : MonoBehaviour
         }
 
         motor.inputMoveDirection = (transform.rotation * directionVector);
-        CharacterMotor characterMotor = motor;
         // Jump comes from the button, or from the left gamepad trigger pushed past 0.2.
-        characterMotor.inputJump = Input.GetButton("Jump")
-        ? Input.GetButton("Jump")
-        : Mathf.Abs(Input.GetAxis("JoystickTriggerL")) > 0.2f;
+        motor.inputJump = Input.GetButton("Jump")
+        || Mathf.Abs(Input.GetAxis("JoystickTriggerL")) > 0.2f;
         takeShot = false;
         // The right trigger fires once per press: shotTaken blocks repeats until it falls below
         // 0.2.
-        if (!shotTaken&&!(Mathf.Abs(Input.GetAxis("JoystickTriggerR")) <= 0.2f))
+        if (!shotTaken&&Mathf.Abs(Input.GetAxis("JoystickTriggerR")) > 0.2f)
         {
             takeShot = shotTaken = true;
         }
 
-        if (!(Mathf.Abs(Input.GetAxis("JoystickTriggerR")) >= 0.2f))
+        if (Mathf.Abs(Input.GetAxis("JoystickTriggerR")) < 0.2f)
         {
             shotTaken = false;
             takeShot = false;

@@ -44,12 +44,12 @@ public class FlycamControllerScript : MonoBehaviour
         // Moves a fixed 0.2 per frame at full input, so speed depends on frame rate.
         controller.Move(((transform.rotation * directionVector) * 0.2f));
         // Pushes back to floor or ceiling after the move.
-        if (!(transform.position.y >= floor))
+        if (transform.position.y < floor)
         {
             controller.Move((Vector3.up * (floor - transform.position.y)));
         }
 
-        if (!(transform.position.y <= ceiling))
+        if (transform.position.y > ceiling)
         {
             controller.Move((Vector3.up * (ceiling - transform.position.y)));
         }

@@ -102,7 +102,7 @@ public class FrontendScript :
 		normalStar.SetActive(false);
 		oneShotStar.SetActive(false);
 		showNormalStar = showTimerStar = showOneShotStar = false;
-		controls.transform.localScale = new UnityEngine.Vector3(0, 0, 0);
+		controls.transform.localScale = UnityEngine.Vector3.zero;
 		// newData is a bit set: 1 normal, 2 timer, 4 one-shot.
 		if ((newData & 1) == 1) showNormalStar = true;
 		if ((newData & 2) == 2) showTimerStar = true;
@@ -112,9 +112,9 @@ public class FrontendScript :
 		oneShotStarTime = 0;
 		// Each earned star adds 1.5s to the reveal chain. With all three, the stars appear at 1.5,
 		// 3.0 and 4.5s and the controls at 6.0s. With none, the controls appear at 1.5s.
-		normalStarTime = !showNormalStar ? 0 : (0.9f + 0.6f);
-		timerStarTime = normalStarTime + (!showTimerStar ? 0 : (0.9f + 0.6f));
-		oneShotStarTime = timerStarTime + (!showOneShotStar ? 0 : (0.9f + 0.6f));
+		normalStarTime = showNormalStar ? (0.9f + 0.6f) : 0;
+		timerStarTime = normalStarTime + (showTimerStar ? (0.9f + 0.6f) : 0);
+		oneShotStarTime = timerStarTime + (showOneShotStar ? (0.9f + 0.6f) : 0);
 		controlsTime = oneShotStarTime + 1.5f;
 		// newTime is in hundredths, so 1234 gives 12.34s. Zero or less counts as a failed run.
 		setTimeTo = newTime / 100f;
@@ -228,7 +228,7 @@ public class FrontendScript :
 			// The tilt is 45 degrees per unit the scorecard sits below its rest position.
 			var rotationAmount = (scorecardPosition.y - scorecard.transform.localPosition.y) * 45;
 			var euler = scorecard.transform.localEulerAngles;
-			scorecard.transform.localEulerAngles = euler = new UnityEngine.Vector3(euler.x, euler.y, rotationAmount);
+			scorecard.transform.localEulerAngles = new UnityEngine.Vector3(euler.x, euler.y, rotationAmount);
 			if (time > 1f / 4f) hideAll();
 		}
 		else if (showing == 0)
@@ -240,7 +240,7 @@ public class FrontendScript :
 			scorecard.transform.localPosition = scorecardPosition - 2f * UnityEngine.Vector3.up * (0.4f - UnityEngine.Mathf.Clamp(time, 0, 0.4f));
 			var rotationAmount = (scorecardPosition.y - scorecard.transform.localPosition.y) * 45;
 			var euler = scorecard.transform.localEulerAngles;
-			scorecard.transform.localEulerAngles = euler = new UnityEngine.Vector3(euler.x, euler.y, rotationAmount);
+			scorecard.transform.localEulerAngles = new UnityEngine.Vector3(euler.x, euler.y, rotationAmount);
 		}
 		else if (showing == 1)
 		{
@@ -258,7 +258,7 @@ public class FrontendScript :
 			scorecard.transform.localPosition = scorecardPosition - 3f * UnityEngine.Vector3.up * (1 - UnityEngine.Mathf.Clamp(time, 1f / 4f, 1));
 			var rotationAmount = (scorecardPosition.y - scorecard.transform.localPosition.y) * 45;
 			var euler = scorecard.transform.localEulerAngles;
-			scorecard.transform.localEulerAngles = euler = new UnityEngine.Vector3(euler.x, euler.y, rotationAmount);
+			scorecard.transform.localEulerAngles = new UnityEngine.Vector3(euler.x, euler.y, rotationAmount);
 			// Each flag is cleared on firing, so each star's effect and chime play once per show.
 			if (showNormalStar && time > normalStarTime)
 			{
@@ -287,7 +287,7 @@ public class FrontendScript :
 			
 			// The controls stay at zero scale until controlsTime, then grow to full size over
 			// 0.5s.
-			controls.transform.localScale = new UnityEngine.Vector3(1, 1, 1) * 2f * (UnityEngine.Mathf.Clamp(time, controlsTime, 1f / 2f + controlsTime) - controlsTime);
+			controls.transform.localScale = UnityEngine.Vector3.one * 2f * (UnityEngine.Mathf.Clamp(time, controlsTime, 1f / 2f + controlsTime) - controlsTime);
 		}
 		
 	}

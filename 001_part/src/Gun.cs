@@ -79,7 +79,7 @@ public class Gun : MonoBehaviour
 	private void changeToColor(int c)
 	{
 		// Indices outside buckleMaterials are ignored and the saved colour stays as it was.
-		if (c < 0 || c >= (int)buckleMaterials.Length) return;
+		if (c < 0 || c >= buckleMaterials.Length) return;
 		
 		buckleFront.renderer.material.color = buckleMaterials[c].color;
 		GameManagerScript.setGunColor(c);
@@ -88,14 +88,14 @@ public class Gun : MonoBehaviour
 	public virtual void Update()
 	{
 		if (backButtonTimer > 0) backButtonTimer -= Time.deltaTime * 4;
-		suggestBackButton.transform.localScale = new Vector3(1, 1, 1) * Mathf.Clamp(backButtonTimer, 0, 1);
+		suggestBackButton.transform.localScale = Vector3.one * Mathf.Clamp(backButtonTimer, 0, 1);
 		
 		if (restartButtonTimer > 0) {
 			restartButtonTimer += Time.deltaTime;
 			// 1.57 is about pi/2, so the sin(2t) pulse makes one half cycle before the button
 			// hides.
 			if (restartButtonTimer <= 1.57f) 
-				suggestRestartButton.transform.localScale = new Vector3(1, 1, 1) * Mathf.Clamp(3 * Mathf.Abs(Mathf.Sin(2 * restartButtonTimer)), 0, 1); 
+				suggestRestartButton.transform.localScale = Vector3.one * Mathf.Clamp(3 * Mathf.Abs(Mathf.Sin(2 * restartButtonTimer)), 0, 1); 
 			else {
 				restartButtonTimer = -1;
 				suggestRestartButton.SetActive(false);
@@ -109,12 +109,12 @@ public class Gun : MonoBehaviour
 		buckleFront.localPosition = buckleFrontLocalPos + new Vector3(0, 0, -recoil * recoil * 3);
 
 		transform.localPosition = localPos;
-		Vector3 recoir = transform.TransformDirection(new Vector3(0, 0.2f * Mathf.Sin(recoil), -1.2f * Mathf.Sin(recoil)));
-		Vector3 weght = transform.TransformDirection(new Vector3(0.05f * Mathf.Cos(walkTimer * 1.5f), 0.1f * Mathf.Abs(Mathf.Sin(walkTimer * 1.5f)), 0));
+		Vector3 recoilOffset = transform.TransformDirection(new Vector3(0, 0.2f * Mathf.Sin(recoil), -1.2f * Mathf.Sin(recoil)));
+		Vector3 walkOffset = transform.TransformDirection(new Vector3(0.05f * Mathf.Cos(walkTimer * 1.5f), 0.1f * Mathf.Abs(Mathf.Sin(walkTimer * 1.5f)), 0));
 		
 		// Eases the offset toward the target at rate 10 per second, giving a lagging sway from
 		// movement, recoil and walking.
-		inertiaDelta -= (inertiaDelta - (-parentVelocity * 0.8f - recoir * 100 - weght * 100)) * Time.deltaTime * 10;
+		inertiaDelta -= (inertiaDelta - (-parentVelocity * 0.8f - recoilOffset * 100 - walkOffset * 100)) * Time.deltaTime * 10;
 		transform.localPosition = transform.localPosition + transform.InverseTransformDirection(inertiaDelta) / 50;
 		
 		// Spin goes with speed squared, so 20 after one shot turns at 200 degrees per second.
@@ -197,9 +197,9 @@ public class Gun : MonoBehaviour
 		
 		// Only X and Y widen by 2.75; Z keeps its length.
 		float bulletScale = bullet.transform.localScale.x * 2.75f; 
-		bullet.transform.localScale = new Vector3((float)bulletScale, bullet.transform.localScale.y, bullet.transform.localScale.z);
+		bullet.transform.localScale = new Vector3(bulletScale, bullet.transform.localScale.y, bullet.transform.localScale.z);
 		bulletScale = bullet.transform.localScale.y * 2.75f; 
-		bullet.transform.localScale = new Vector3(bullet.transform.localScale.x, (float)bulletScale, bullet.transform.localScale.z);
+		bullet.transform.localScale = new Vector3(bullet.transform.localScale.x, bulletScale, bullet.transform.localScale.z);
 		
 		bullet.speed = 20;
 		bullet.rigidbody.velocity = transform.TransformDirection(Vector3.forward * 30);

@@ -19,7 +19,8 @@ public class MiscScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Only objects tagged Player set this off. Music fades out over 3 s before any credits load.
+    /// Only objects tagged Player set this off. musicOff starts a 3 s music fade; endGame loads the
+    /// credits at once.
     /// </summary>
     public virtual void OnTriggerEnter(Collider collider)
     {

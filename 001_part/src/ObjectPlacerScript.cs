@@ -65,15 +65,15 @@ public class ObjectPlacerScript : MonoBehaviour {
                 
                 if(castResult){
 
-                    GameObject    temp2 = (GameObject)Instantiate(@object);
-                    temp2.transform.parent = GrassManager.transform;
-                    temp2.transform.position = hit.point + transform.up*groundClearance;
+                    GameObject    copy = (GameObject)Instantiate(@object);
+                    copy.transform.parent = GrassManager.transform;
+                    copy.transform.position = hit.point + transform.up*groundClearance;
 
 
                     temp = Random.insideUnitSphere;
                     // Scale jitter is added to the prefab scale, so a jitter larger than the base
                     // scale can give negative scale.
-                    temp2.transform.localScale = temp2.transform.localScale + new Vector3(scaleJitter.x * temp.x, scaleJitter.y*temp.y, scaleJitter.z*temp.z);
+                    copy.transform.localScale = copy.transform.localScale + new Vector3(scaleJitter.x * temp.x, scaleJitter.y*temp.y, scaleJitter.z*temp.z);
 
                 }
 

@@ -1,5 +1,5 @@
 /*
- * Animates the object each frame: it spins about the world-axis rotations in rotate, drifts by
+ * Animates the object each frame: it spins about its own axes at the rates in rotate, drifts by
  * translate, and can pulse its scale. When lookAt is on, it faces a target and then turns by a
  * fixed offset.
  */
@@ -42,7 +42,7 @@ public class SimpleAnimator : MonoBehaviour {
 		if (scaleDiv > 0) {
 			// The scale runs from 1 to 1 + scale and repeats every pi * scaleDiv seconds; a
 			// scaleDiv of 0 or less, which is the constructor default of -1, turns the pulse off.
-			transform.localScale = new Vector3(1f,1f,1f) + scale * Mathf.Abs(Mathf.Sin(Time.time/scaleDiv));
+			transform.localScale = Vector3.one + scale * Mathf.Abs(Mathf.Sin(Time.time/scaleDiv));
 		}
 
 		if (lookAt) {
