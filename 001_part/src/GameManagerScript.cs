@@ -350,53 +350,51 @@ public class GameManagerScript : MonoBehaviour
 	public static void checkWorldCompletion ()
 	{
 		celebrateWorld = "";
-		foreach (object worldKey in worldLevelHashtable.Keys) {
-			string currentWorld = (string)worldKey;
-			int worldCompletion = 0;
+		foreach (string world in worldLevelHashtable.Keys) {
+			int levelData = 0;
 			// Starts with all three bits set and ANDs in each level. One level missing a bit
 			// clears that bit for the whole world.
 			int currentWorldCompletion = 7;
 			int currentWorldProgress = 0;
 			int currentWorldStarCount = 0;
-			foreach (object levelEntry in (string[])worldLevelHashtable[currentWorld]) {
-				string level = (string)levelEntry;
-				worldCompletion = getDataForLevel (level);
-				currentWorldCompletion &= worldCompletion;
+			foreach (string level in (string[])worldLevelHashtable[world]) {
+				levelData = getDataForLevel (level);
+				currentWorldCompletion &= levelData;
 				// Each of bits 1, 2 and 4 is one star. A level with data 5 gives 2 stars, and one
 				// with 7 gives 3.
-				if ( (worldCompletion & 1) == 1 ) {
+				if ( (levelData & 1) == 1 ) {
 					currentWorldStarCount++;
 				}
-				if ( ( worldCompletion & 2) == 2 ) {
+				if ( ( levelData & 2) == 2 ) {
 					currentWorldStarCount++;
 				}
-				if ( ( worldCompletion & 4) == 4 ) {
+				if ( ( levelData & 4) == 4 ) {
 					currentWorldStarCount++;
 				}
 				// Any nonzero data counts the level toward the world's unlock threshold.
-				if ( worldCompletion > 0 ) {
+				if ( levelData > 0 ) {
 					currentWorldProgress++;
 				}
 			}
-			GameManagerScript.worldStarCountHashtable[currentWorld] = currentWorldStarCount;
+			GameManagerScript.worldStarCountHashtable[world] = currentWorldStarCount;
 			if ( gameInitialized ) {
-				// The old stored values are compared before lines 350 and 351 overwrite them.
+				// The old stored values are compared before the two writes below overwrite them.
 				// Moving the writes above this block would stop any celebration from firing.
-				if ( !RuntimeServices.EqualityOperator (GameManagerScript.worldCompletionHashtable[currentWorld], currentWorldCompletion ) ) {
-					celebrateWorld = currentWorld;
+				if ( !RuntimeServices.EqualityOperator (GameManagerScript.worldCompletionHashtable[world], currentWorldCompletion ) ) {
+					celebrateWorld = world;
 					Debug.Log ("Star Earned : "+ celebrateWorld);
 					UnityRuntimeServices.Invoke (steamManager, "IndicateAchievementProgress", new object[]{"ACH_" + celebrateWorld.ToUpper (), (int)GameManagerScript.worldStarCountHashtable[celebrateWorld], ((string[])GameManagerScript.worldLevelHashtable[celebrateWorld]).Length * 3}, typeof(MonoBehaviour));
 				}
 				// This fires only on the pass where progress crosses the threshold. Before this
 				// pass the stored count was below it, and now it is at or above it. Later passes
 				// see the stored count already at the threshold and stay silent.
-				if ( ((int)GameManagerScript.worldCompletionCountHashtable[currentWorld] < (int)GameManagerScript.worldProgressCountHashtable[currentWorld]) && ( (int)GameManagerScript.worldProgressCountHashtable[currentWorld] <= currentWorldProgress) ) {
-					celebrateWorld = getNextWorldForWorld (currentWorld);
+				if ( ((int)GameManagerScript.worldCompletionCountHashtable[world] < (int)GameManagerScript.worldProgressCountHashtable[world]) && ( (int)GameManagerScript.worldProgressCountHashtable[world] <= currentWorldProgress) ) {
+					celebrateWorld = getNextWorldForWorld (world);
 					Debug.Log ("World unlocked : "+ celebrateWorld);
 				}
 			}
-			GameManagerScript.worldCompletionCountHashtable[currentWorld] = currentWorldProgress;
-			GameManagerScript.worldCompletionHashtable[currentWorld] = currentWorldCompletion;
+			GameManagerScript.worldCompletionCountHashtable[world] = currentWorldProgress;
+			GameManagerScript.worldCompletionHashtable[world] = currentWorldCompletion;
 		}
 		UnityRuntimeServices.Invoke (steamManager, "SetWorldStats", new object[]{GameManagerScript.worldCompletionHashtable["city"], GameManagerScript.worldCompletionHashtable["village"], GameManagerScript.worldCompletionHashtable["forest"], GameManagerScript.worldCompletionHashtable["swamp"], GameManagerScript.worldCompletionHashtable["mountains"]}, typeof(MonoBehaviour));
 		// 100f forces float division to give a percentage. For example, 30 city stars gives 100 *
@@ -598,7 +596,7 @@ public class GameManagerScript : MonoBehaviour
 	/// </summary>
 	public static void playStoreBellsSound ()
 	{
-		if ( ! (Time.time - lastStartTime <= 5) ) {
+		if ( Time.time - lastStartTime > 5 ) {
 			lastStartTime = Time.time;
 			classAudio.PlayOneShot (storeBellsSound);
 		}
@@ -631,9 +629,9 @@ public class GameManagerScript : MonoBehaviour
 	/// </summary>
 	public static void playKilledByDropSound ()
 	{
-		if ( ! (Time.time - lastFallTime <= 5) ) {
+		if ( Time.time - lastFallTime > 5 ) {
 			lastFallTime = Time.time;
-			if ( ! (UnityEngine.Random.value <= 0.9f) ) {
+			if ( UnityEngine.Random.value > 0.9f ) {
 				classAudio.PlayOneShot (yaySound);
 			} else {
 				playStoreBellsSound ();
@@ -722,14 +720,13 @@ public class GameManagerScript : MonoBehaviour
 	public static void toggleSFX ()
 	{
 		classAudio.mute = !classAudio.mute;
-		string key = "sfx";
 		int i;
 		if ( classAudio.mute ) {
 			i = 0;
 		} else {
 			i = 1;
 		}
-		PlayerPrefs.SetInt (key, i);
+		PlayerPrefs.SetInt ("sfx", i);
 	}
 	
 	public static int getDataForLevel (string s)

@@ -9,7 +9,7 @@ public class GameMusicScript : MonoBehaviour
 	/// <summary>
 	/// -1 matches no track index, so the first attemptChangeTrack call always starts playback.
 	/// </summary>
-	private int number = -1;
+	private int currentTrack = -1;
 
 	private float volume = 0.65f;
 	private float volumeLevelTo;
@@ -20,12 +20,12 @@ public class GameMusicScript : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		number = -1;
+		currentTrack = -1;
 		
 		volumeLevelFrom = volumeLevelTo = volume;
 	
 		// A missing "music" key reads as 1, so music starts unmuted.
-		audio.mute = (PlayerPrefs.GetInt("music", 1) > 0)?(false):(true);
+		audio.mute = PlayerPrefs.GetInt("music", 1) <= 0;
 		audio.volume = volume;
 	}
 	
@@ -72,12 +72,12 @@ public class GameMusicScript : MonoBehaviour
 		if (world == "menu") i = 0;
 		else i = GameManagerScript.getWorldIndexFromWorld(world) + 1;
 		
-		if (number == i || i < 0 || i >= (int)musicFiles.Length) return;
+		if (currentTrack == i || i < 0 || i >= musicFiles.Length) return;
 
-		// A null slot leaves the current track playing and number unchanged.
+		// A null slot leaves the current track playing and currentTrack unchanged.
 		if (musicFiles[i] != null) {
-			number = i;
-			audio.clip = musicFiles[number];
+			currentTrack = i;
+			audio.clip = musicFiles[currentTrack];
 			audio.Play();
 		}
 	}
