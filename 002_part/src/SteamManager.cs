@@ -97,8 +97,7 @@ internal class SteamManager : MonoBehaviour
 		{
 			// When RestartAppIfNecessary returns true, Steam relaunches the game through its
 			// client, so this copy exits at once.
-			AppId_t a = new AppId_t(0);
-			if (SteamAPI.RestartAppIfNecessary (a)) {
+			if (SteamAPI.RestartAppIfNecessary (new AppId_t(0))) {
 				
 				UnityEngine.Debug.LogError("Steam client not found! Exiting.");
 				steaming = false;
@@ -270,7 +269,7 @@ internal class SteamManager : MonoBehaviour
 			return;		
 		}
 		
-		bool wtf;
+		bool achieved;
 		
 		// we may get callbacks for other games' stats arriving, ignore them
 		if ((ulong)gameID == pCallback.m_nGameID)
@@ -283,8 +282,8 @@ internal class SteamManager : MonoBehaviour
 				
 				// Reads each known achievement's unlocked flag from Steam into the dictionary.
 				foreach( string s in  achievementsList){
-					SteamUserStats.GetAchievement(s, out wtf);
-					achievements[s] = wtf;
+					SteamUserStats.GetAchievement(s, out achieved);
+					achievements[s] = achieved;
 				}
 				// load stats
 				SteamUserStats.GetStat("totalShotsFired", out totalShotsFired);
@@ -373,14 +372,13 @@ internal class SteamManager : MonoBehaviour
 		}
 	}
 
-	public void IndicateAchievementProgress(string ach, uint x, uint y)
+	public void IndicateAchievementProgress(string ach, uint current, uint max)
 	{
 		if (!steaming) {
 			return;		
 		}
 
-		// Passes x as the current progress and y as the maximum.
-		SteamUserStats.IndicateAchievementProgress (ach, x, y);
+		SteamUserStats.IndicateAchievementProgress (ach, current, max);
 	}
 
 	public void UnlockAchievement(string a)

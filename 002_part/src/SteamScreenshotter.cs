@@ -34,17 +34,17 @@ public class SteamScreenshotter : MonoBehaviour
 				Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 				texture.ReadPixels( new Rect(0, 0, Screen.width, Screen.height), 0, 0 );
 				texture.Apply();
-				Color[] color = texture.GetPixels();
-				byte[] RGB = new byte[color.Length * 3];
+				Color[] pixels = texture.GetPixels();
+				byte[] RGB = new byte[pixels.Length * 3];
 				int i = 0;
 				int c = 0;
 				while(i < RGB.Length)
 				{
 						// Scales each channel from 0 to 1 into a byte, three bytes per pixel; a
 						// red of 0.5 becomes 127 after truncation.
-						RGB[i] = (byte)(color[c].r * 255);
-						RGB[i+1] = (byte)(color[c].g * 255);
-						RGB[i+2] = (byte)(color[c].b * 255);
+						RGB[i] = (byte)(pixels[c].r * 255);
+						RGB[i+1] = (byte)(pixels[c].g * 255);
+						RGB[i+2] = (byte)(pixels[c].b * 255);
 						i = i + 3;
 						c++;
 				}
