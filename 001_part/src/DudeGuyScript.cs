@@ -42,15 +42,15 @@ public class DudeGuyScript : MonoBehaviour
     {
         if (state == 0)
         {
-            if (!(transform.localScale.x <= 0))
+            if (transform.localScale.x > 0)
             {
                 // Shrinks by 2 units per second, so a full-size enemy vanishes in about half a
                 // second.
                 transform.localScale = transform.localScale - new Vector3(1, 1, 1) * UnityEngine.Time.deltaTime * 2;
                 // The sideways twist grows as the scale shrinks and its side comes from deathDir;
                 // at scale 1 the twist is zero.
-                transform.LookAt(((Vector3) (transform.position + transform.forward)) - ((Vector3)(((deathDir
-                    * UnityEngine.Time.deltaTime) * 80) * transform.right * 0.5f * (1 - transform.localScale.x))),
+                transform.LookAt((transform.position + transform.forward) - (((deathDir
+                    * UnityEngine.Time.deltaTime) * 80) * transform.right * 0.5f * (1 - transform.localScale.x)),
                     transform.up);
             }
             else
@@ -67,11 +67,11 @@ public class DudeGuyScript : MonoBehaviour
 
         if (state != 0)
         {
-            Vector3 lhs = (Vector3) (UnityEngine.Camera.main.transform.position - transform.position);
+            Vector3 toCamera = UnityEngine.Camera.main.transform.position - transform.position;
             // Makes the look vector perpendicular to the stored spawn up, so the enemy turns only
             // about that axis and never tilts toward the camera.
-            Vector3.OrthoNormalize(ref up, ref lhs);
-            transform.LookAt(((Vector3) (transform.position + lhs)), transform.up);
+            Vector3.OrthoNormalize(ref up, ref toCamera);
+            transform.LookAt(transform.position + toCamera, transform.up);
         }
     }
 
@@ -86,13 +86,13 @@ public class DudeGuyScript : MonoBehaviour
                 audio.Play();
             }
 
-            LevelManagerScript.defeatAt(((Vector3) (transform.position + Vector3.up)));
+            LevelManagerScript.defeatAt(transform.position + Vector3.up);
             transform.collider.enabled = false;
             // The sign of the cross product's local y says which side the bullet passed on, and
             // the twist goes that way.
             deathDir = transform.InverseTransformDirection(Vector3.Cross(
                 collision.collider.transform.forward,
-                ((Vector3) (collision.collider.transform.position - transform.position)))).y <= 0
+                collision.collider.transform.position - transform.position)).y <= 0
                 ? -1
                 : 1;
             LevelManagerScript.attemptRefund(collision.collider.gameObject);

@@ -48,7 +48,7 @@ public class DudeTurretScript : MonoBehaviour
         // Makes the first shot possible at once, since any time minus -999 is more than the
         // interval.
         lastShot = -999;
-        if ((bool) transform.light)
+        if (transform.light)
         {transform.light.range = 10;}
 
         state = 1;
@@ -77,14 +77,14 @@ public class DudeTurretScript : MonoBehaviour
     {
         if (state == 0)
         {
-            if (!(transform.localScale.x <= 0))
+            if (transform.localScale.x > 0)
             {
                 // Shrinks by 3 units per second, about a third of a second from full size.
                 transform.localScale = transform.localScale - new Vector3(1, 1, 1) * UnityEngine.Time.deltaTime * 3;
                 // Turns gradually from the facing at death toward swallowDir as the scale falls.
-                transform.LookAt(((Vector3) (transform.position + Vector3.Lerp(deathForward, swallowDir, 1
-                    - transform.localScale.x))));
-                if ((bool) transform.light)
+                transform.LookAt(transform.position + Vector3.Lerp(deathForward, swallowDir, 1
+                    - transform.localScale.x));
+                if (transform.light)
                 {transform.light.range = 10 * transform.localScale.x;}
             }
             else
@@ -103,7 +103,7 @@ public class DudeTurretScript : MonoBehaviour
             // A friendly turret that finishes shrinking ends the run as a friendly-fire failure.
             if (friendly)
             {
-                if (!(transform.localScale.x > 0))
+                if (transform.localScale.x <= 0)
                 {
                     LevelManagerScript.restartAfterFailure(CauseOfDeath.codFF);
                 }
@@ -129,18 +129,18 @@ public class DudeTurretScript : MonoBehaviour
                     // Random offset of up to randomDeviation added in the x and y of world space,
                     // not the turret's local space.
                     Vector3 dev = ((Vector3) (UnityEngine.Random.insideUnitCircle * randomDeviation));
-                    Vector3 velocity = ((Vector3) (transform.forward + new Vector3(dev.x, dev.y, 0)));
+                    Vector3 velocity = transform.forward + new Vector3(dev.x, dev.y, 0);
                     velocity = ((velocity.normalized) * 30) * speedMultiplier;
                     // Spawns ahead of the muzzle by a distance that grows with bulletScale, so a
                     // larger bullet starts farther out.
-                    newBullet = LevelManagerScript.spawnBullet(((Vector3) (transform.position + (transform.forward * (1.1f
-                        + (bulletScale * 0.282f))))), transform.rotation);
+                    newBullet = LevelManagerScript.spawnBullet(transform.position + (transform.forward * (1.1f
+                        + (bulletScale * 0.282f))), transform.rotation);
                     newBullet.renderer.material.color = new Color(0.53f, 0, 0.54f, 1);
                     newBullet.homing = homing;
                     newBullet.transform.localScale = newBullet.transform.localScale * bulletScale;
                     newBullet.speed = 30 * speedMultiplier;
                     newBullet.rigidbody.velocity = velocity;
-                    newBullet.transform.LookAt(((Vector3) (newBullet.transform.position + velocity)));
+                    newBullet.transform.LookAt(newBullet.transform.position + velocity);
                     // Only hostile, non-homing shots record this turret as owner.
                     if (!friendly && !homing)
                     {newBullet.owner = self;}
@@ -163,19 +163,17 @@ public class DudeTurretScript : MonoBehaviour
             {attachedDrone.destroy();}
 
             deathForward = transform.forward;
-            Vector3 swallowDirDiff = ((Vector3) (pos - transform.position));
+            Vector3 swallowDirDiff = pos - transform.position;
             swallowDirDiff = Vector3.Cross(deathForward, swallowDirDiff);
             // The double cross product keeps the part of the killer direction perpendicular to the
             // facing, scaled to length 5.
             swallowDir = (Vector3.Normalize(Vector3.Cross(swallowDirDiff, deathForward))) * 5;
-            // Random.Range with floats can return the upper bound, and Floor then gives
-            // hurtSounds.Length.
             audio.clip = hurtSounds[(int) Mathf.Floor(UnityEngine.Random.Range(0, hurtSounds.Length))];
             audio.pitch = 1.2f;
             if (!GameManagerScript.classAudio.mute)
             {audio.Play();}
 
-            LevelManagerScript.defeatAt(((Vector3) (transform.position + Vector3.up)));
+            LevelManagerScript.defeatAt(transform.position + Vector3.up);
         }
     }
 

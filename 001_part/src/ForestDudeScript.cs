@@ -30,7 +30,7 @@ public class ForestDudeScript : MonoBehaviour
 
     public virtual void reset()
     {
-        if ((bool) transform.light)
+        if (transform.light)
         {transform.light.range = 10;}
 
         state = 1;
@@ -54,7 +54,7 @@ public class ForestDudeScript : MonoBehaviour
 
     public virtual void Update()
     {
-        // Unlike the other enemies, the shrink here also pauses when the game is not playing.
+        // The shrink here also pauses when the game is not playing.
         if (LevelManagerScript.gameState != GameState.gsPlaying)
         {
             return;
@@ -62,11 +62,11 @@ public class ForestDudeScript : MonoBehaviour
 
         if (state == 0)
         {
-            if (!(transform.localScale.x <= 0))
+            if (transform.localScale.x > 0)
             {
                 transform.localScale = transform.localScale - new Vector3(1, 1, 1) * UnityEngine.Time.deltaTime * 3;
-                transform.LookAt(((Vector3) (transform.position + Vector3.Lerp(deathForward, swallowDir, 1
-                    - transform.localScale.x))));
+                transform.LookAt(transform.position + Vector3.Lerp(deathForward, swallowDir, 1
+                    - transform.localScale.x));
             }
             else
             {
@@ -77,7 +77,7 @@ public class ForestDudeScript : MonoBehaviour
         {
             RaycastHit rayInfo = new RaycastHit();
             Vector3 p = playerHead.position - transform.position;
-            // Layer 256 is not masked here, unlike the turret's ray.
+            // Layer 8 (bit 256) is not masked here, unlike the turret's ray.
             int mask = (32768 | 1024) | 512;
             bool raycastRet = Physics.Raycast(transform.position, p, out rayInfo, float.PositiveInfinity, ~mask);
             if (raycastRet && rayInfo.collider.transform.root.tag == "Player")
@@ -101,13 +101,13 @@ public class ForestDudeScript : MonoBehaviour
         // The collider turns into a trigger rather than being switched off.
         transform.collider.isTrigger = true;
         deathForward = transform.forward;
-        Vector3 swallowDirDiff = ((Vector3) (pos - transform.position));
+        Vector3 swallowDirDiff = pos - transform.position;
         swallowDirDiff = Vector3.Cross(deathForward, swallowDirDiff);
         swallowDir = (Vector3.Normalize(Vector3.Cross(swallowDirDiff, deathForward))) * 5;
         audio.clip = hurtSounds[(int) Mathf.Floor(UnityEngine.Random.Range(0, hurtSounds.Length))];
         if (!GameManagerScript.classAudio.mute)
             audio.Play();
-        LevelManagerScript.defeatAt(((Vector3) (transform.position + Vector3.up)));
+        LevelManagerScript.defeatAt(transform.position + Vector3.up);
     }
 
     public virtual void Main()

@@ -38,10 +38,9 @@ public class OneShotScript : MonoBehaviour{
     
     public virtual void Update ()
     {
-        bool    test = true;
         if( LevelManagerScript.gameState != GameState.gsPlaying ) return;
         
-        if(triggered == test && !fired){
+        if(triggered && !fired){
             
             RaycastHit    hit = new RaycastHit();
             Vector3        direction = playerHead.position - transform.position;

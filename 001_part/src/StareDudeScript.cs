@@ -97,7 +97,7 @@ public class StareDudeScript : MonoBehaviour {
 		if (canSeePlayer == true){
 			timer += Time.deltaTime;
 			if (timer > timeout){
-				// -1 stops the charge and hides the laser until the player is lost and seen again.
+				// -1 hides the laser and restarts the charge, so it shows again after a second more of sight.
 				timer = -1;
 				Bullet b = null;
 				// Spawned ahead of the nose so the shot does not start inside this body.
@@ -124,23 +124,21 @@ public class StareDudeScript : MonoBehaviour {
 		// laser pointer!!!
 		if (timer > 0){
 			// Beam length comes from this frame's ray, reaching the first thing hit.
-			float dist = hit.distance;
 			var t = laser.localScale;
-			t.z = dist;
+			t.z = hit.distance;
 			laser.localScale = t;
 			
 			// Beam thins as the charge builds: at timer 3 of 4 it is 0.0625 wide.
-			var s = 0.25f * (timeout - timer) / timeout;
+			var width = 0.25f * (timeout - timer) / timeout;
 			var p = laser.localScale;
-			p.y = s;
+			p.y = width;
 			laser.localScale = p;
 			var u = laser.localScale;
-			u.x = s;
+			u.x = width;
 			laser.localScale = u;
 		}else{
-			var p2 = 0;
 			var t2 = laser.localScale;
-			t2.z = p2;
+			t2.z = 0;
 			laser.localScale = t2;
 		}
 		
@@ -158,9 +156,8 @@ public class StareDudeScript : MonoBehaviour {
 			LevelManagerScript.defeatAt(transform.position + Vector3.up);
 			transform.collider.enabled = false;
 			
-			var p = 0;
 			var t = laser.localScale;
-			t.z = p;
+			t.z = 0;
 			laser.localScale = t;
 			
 			LevelManagerScript.attemptRefund(collision.collider.gameObject);

@@ -94,9 +94,9 @@ public class TeleportBuddyScript : MonoBehaviour {
 		// Stand up
 		}else if (state == 1){
 			// Turns the face toward the camera while staying upright along the original up axis.
-			Vector3 up2 = Camera.main.transform.position - transform.position;
-			Vector3.OrthoNormalize(ref up ,ref up2);
-			transform.LookAt(transform.position + up2, transform.up);
+			Vector3 toCamera = Camera.main.transform.position - transform.position;
+			Vector3.OrthoNormalize(ref up ,ref toCamera);
+			transform.LookAt(transform.position + toCamera, transform.up);
 		}
 	}
 		

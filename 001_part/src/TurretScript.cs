@@ -31,7 +31,7 @@ public class TurretScript : MonoBehaviour {
 	virtual
 	public void Start() {
 		state = 1;
-		// Unlike the other foes, it always looks up the head again on Start.
+		// It looks up the head again on every Start.
 		playerHead = GameObject.Find("Head").transform;
 		gun = transform.Find("AutoGun").transform;
 	}
