@@ -13,9 +13,8 @@ public class BouncingTextScript : MonoBehaviour {
 	// Use this for initialization
 	public void Start () {
 		// The x scale is negated once at startup.
-		float x = this.transform.localScale.x * -1;
 		Vector3 localScale = this.transform.localScale;
-		localScale.x = x;
+		localScale.x = this.transform.localScale.x * -1;
 		this.transform.localScale = localScale;
 	}
 	public void replace (Vector3 pos) {
@@ -33,9 +32,8 @@ public class BouncingTextScript : MonoBehaviour {
 		time += Time.deltaTime;
 		this.transform.position = startPos + time*right*2;
 		// The arc peaks at about t = 0.32, roughly 0.95 units above the start.
-		float y = startPos.y + (6*time-9.5f*time*time);
 		Vector3 position = this.transform.position;
-		position.y = y;
+		position.y = startPos.y + (6*time-9.5f*time*time);
 		this.transform.position = position;
 		this.transform.Rotate(Vector3.forward, -direction*Time.deltaTime*80);
 		

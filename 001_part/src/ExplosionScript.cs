@@ -30,13 +30,12 @@ public class ExplosionScript : MonoBehaviour
         scale.x = currentSize;
         transform.localScale = scale;
         // Copies the x size into z and then y so the scale stays uniform.
-        float i = transform.localScale.x;
+        float sizeX = transform.localScale.x;
         scale = transform.localScale;
-        scale.z = i;
+        scale.z = sizeX;
         transform.localScale = scale;
-        float j = i;
         scale = transform.localScale;
-        scale.y = j;
+        scale.y = sizeX;
         transform.localScale = scale;
         if ((UnityEngine.Time.time - startTime) > life)
         {Destroy(gameObject);}

@@ -41,20 +41,19 @@ public class FFScript : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!(timer <= 0))
+        if (timer > 0)
         {
             timer += UnityEngine.Time.deltaTime;
             // Falls by timer squared times speed, so the drop speeds up over time.
             transform.localPosition = localPosition - (Vector3.up * timer * timer * speed);
             // Spins 90 degrees per second of the timer.
-            float co = timer * 90;
             Vector3 angles = transform.localEulerAngles;
-            angles.z = co;
+            angles.z = timer * 90;
             transform.localEulerAngles = angles;
         }
 
         // After 1/speed seconds, with speed 2 that is half a second, it hides and stops.
-        if (!(timer <= (1f / speed)))
+        if (timer > 1f / speed)
         {reset();}
     }
 

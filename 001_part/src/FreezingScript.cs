@@ -49,16 +49,16 @@ public class FreezingScript : MonoBehaviour
         }
     }
 
-    public virtual void freeze(float scale)
+    public virtual void freeze(float duration)
     {
-        length = scale;
+        length = duration;
         timer = 0.01f;
     }
 
     public virtual void unfreeze()
     {
         // Skips the hold only while frozen and not yet past length, starting the drop now.
-        if (!(timer <= 0) && !(timer >= length))
+        if (timer > 0 && timer < length)
         {
             timer = length;
         }
@@ -66,7 +66,7 @@ public class FreezingScript : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!(timer <= 0))
+        if (timer > 0)
         {
             timer += UnityEngine.Time.deltaTime;
             for (int i = 0; i < count; i++)
@@ -78,7 +78,7 @@ public class FreezingScript : MonoBehaviour
                 icicles[i].localPosition = positions[i] - (Vector3.up * Mathf.Clamp(timer - length, 0, 1));
             }
 
-            if (!(timer <= 1 + length))
+            if (timer > 1 + length)
             {reset();}
         }
     }

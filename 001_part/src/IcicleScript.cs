@@ -5,17 +5,17 @@ using UnityEngine;
 public class IcicleScript : MonoBehaviour
 {
 	private float sinkTime = 1;
-	private Vector3 localPosition;
+	private Vector3 startPosition;
 	
 	public virtual void Start()
 	{
 		// Stores the world position, which reset puts back.
-		localPosition = transform.position;
+		startPosition = transform.position;
 	}
 	
 	public virtual void reset()
 	{
-		transform.position = localPosition;
+		transform.position = startPosition;
 		transform.collider.enabled = true;
 		transform.renderer.enabled = true;
 	}

@@ -19,7 +19,7 @@ public class SnowFloorScript : MonoBehaviour {
 	public float trapTime = 1f;
 	private float sinkTime = 1f;
 
-	private Vector3 localPosition;
+	private Vector3 startPosition;
 	private Vector3 localScale;
 
 	private float timer;
@@ -28,7 +28,7 @@ public class SnowFloorScript : MonoBehaviour {
 	private static CharacterMotor playerMotor;
 
 	public void Start () {
-		localPosition = transform.position;
+		startPosition = transform.position;
 		localScale = transform.localScale;
 
 		sinkTime = 1.25f;
@@ -39,7 +39,7 @@ public class SnowFloorScript : MonoBehaviour {
 
 	public void reset () {
 		timer = -1f;
-		transform.position = localPosition;
+		transform.position = startPosition;
 		transform.localScale = localScale;
 		
 		transform.collider.enabled = true;
@@ -49,7 +49,7 @@ public class SnowFloorScript : MonoBehaviour {
 		if (timer > 0) {
 			// The tile drops one unit for each second since contact. Its scale holds until 1.25 s,
 			// then shrinks linearly to zero, reaching half size at 1.75 s and zero at 2.25 s.
-			transform.position = localPosition - Vector3.up * timer;
+			transform.position = startPosition - Vector3.up * timer;
 			transform.localScale = localScale * (1-Mathf.Clamp(timer-sinkTime, 0, 1));
 		}
 		if (timer > 0) 
@@ -59,7 +59,7 @@ public class SnowFloorScript : MonoBehaviour {
 	public void OnTriggerEnter(Collider collider) {
 		if (collider.tag == "Player") {
 			// Fires only while the timer is negative, so each reset allows exactly one trap.
-			if (!(timer >= 0)) {
+			if (timer < 0) {
 				timer = 0.01f;
 				playerMotor.freeze(trapTime);
 
