@@ -1,4 +1,4 @@
-// Test fixture for level jobs: the objects a level scene holds (player, frontend, level manager, one
+// Test fixture for levels: the objects a level scene holds (player, frontend, level manager, one
 // enemy, the exit), built the way the scene loader would: inactive, fields set, then activated.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 2 and 3: intro titles and main menu, built as their scenes would be, and the menu rules.
+// Intro titles and main menu, built as their scenes would be, and the menu rules.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 4 and 5: the options menu (opened from the main menu) and the credits scene, with their rules.
+// The options menu (opened from the main menu) and the credits scene, with their rules.
 using UnityEngine;
 using Xunit;
 

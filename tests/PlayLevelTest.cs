@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class LevelJobsTest : LevelTest
+public class PlayLevelTest : LevelTest
 {
 	protected override void BuildLevel()
 	{
